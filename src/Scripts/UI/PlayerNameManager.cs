@@ -156,6 +156,7 @@ public class PlayerNameManager : MonoBehaviour
                     BayatGames.SaveGameFree.SaveGame.Save(NAMEKEY, _name);
                 }
                 VariableScripts.MyName = _name;
+                playerNameText.text = _name;
                 KeyBoradPanel.SetActive(false);
                 return;
             }

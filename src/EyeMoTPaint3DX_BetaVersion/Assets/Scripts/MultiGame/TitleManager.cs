@@ -533,11 +533,11 @@ public class TitleManager : Photon.MonoBehaviour
                 temp_RoomProp.Add(VariableScripts.PLAYER_INK_COLOR_R_1P, 0f);
                 temp_RoomProp.Add(VariableScripts.PLAYER_INK_COLOR_G_1P, 0f);
                 temp_RoomProp.Add(VariableScripts.PLAYER_INK_COLOR_B_1P, 0f);
-                temp_RoomProp.Add(VariableScripts.PLAYER_INK_COLOR_NAME_1P, 0);
+                temp_RoomProp.Add(VariableScripts.PLAYER_INK_COLOR_NAME_1P, "");
                 temp_RoomProp.Add(VariableScripts.PLAYER_INK_COLOR_R_2P, 0f);
                 temp_RoomProp.Add(VariableScripts.PLAYER_INK_COLOR_G_2P, 0f);
                 temp_RoomProp.Add(VariableScripts.PLAYER_INK_COLOR_B_2P, 0f);
-                temp_RoomProp.Add(VariableScripts.PLAYER_INK_COLOR_NAME_2P, 0);
+                temp_RoomProp.Add(VariableScripts.PLAYER_INK_COLOR_NAME_2P, "");
                 temp_RoomProp.Add(VariableScripts.PLAYER_IMAGE_BYTE_1P, null);
                 temp_RoomProp.Add(VariableScripts.PLAYER_IMAGE_STATE_1P, new int[2] { 0, 0 });
                 temp_RoomProp.Add(VariableScripts.PLAYER_IMAGE_BYTE_2P, null);

@@ -92,9 +92,9 @@ public class exe_awake : MonoBehaviour
 
             cmdprocess.WaitForExit(1500);
 
-            cmdprocess.Kill();
+            cmdprocess?.Kill();
 
-            cmdprocess.Dispose();
+            cmdprocess?.Dispose();
             cmdprocess = null;
         }
     }

@@ -1,0 +1,38 @@
+// Stand-in for Unity's UnityEngine.SceneManagement: scenes are built by the host (see Engine.RegisterScene).
+using System;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode
+    {
+        Single,
+        Additive
+    }
+
+    public struct Scene
+    {
+        public int buildIndex { get; internal set; }
+        public string name => Engine.SceneName(buildIndex);
+        public GameObject[] GetRootGameObjects() => Engine.Roots(buildIndex);
+    }
+
+    public static class SceneManager
+    {
+        public static Action<Scene, LoadSceneMode> sceneLoaded;
+
+        public static Scene GetActiveScene() => new Scene { buildIndex = Engine.ActiveScene };
+
+        public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene { buildIndex = buildIndex };
+
+        // Takes effect at the end of the frame, as in Unity.
+        public static void LoadScene(int sceneBuildIndex)
+        {
+            Engine.RequestLoad(sceneBuildIndex);
+        }
+
+        internal static void RaiseLoaded(int buildIndex)
+        {
+            sceneLoaded?.Invoke(new Scene { buildIndex = buildIndex }, LoadSceneMode.Single);
+        }
+    }
+}
