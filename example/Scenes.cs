@@ -11,5 +11,6 @@ public static class Scenes
         Engine.RegisterScene(2, "TraceLine", ModeScenes.BuildTraceLine);
         Engine.RegisterScene(3, "PaintTheShape", ModeScenes.BuildPaintShape);
         Engine.RegisterScene(4, "Solo", SoloScene.Build);
+        Engine.RegisterScene(5, "ScriptTests", MiscScene.Build);
     }
 }
