@@ -115,7 +115,7 @@ public static class Host
             Output.WriteLine(path + ": no button to click");
             return;
         }
-        button.onClick.Invoke();
+        EventSystem.PointerClick(go);
     }
 
     static void Pointer(string path, bool enter)
@@ -124,19 +124,14 @@ public static class Host
         if (go == null || !go.activeInHierarchy)
         {
             Output.WriteLine(path + ": not shown");
-            return;
         }
-        var data = new PointerEventData(EventSystem.current);
-        foreach (MonoBehaviour handler in go.GetComponents<MonoBehaviour>())
+        else if (enter)
         {
-            if (enter && handler is IPointerEnterHandler entered)
-            {
-                entered.OnPointerEnter(data);
-            }
-            else if (!enter && handler is IPointerExitHandler exited)
-            {
-                exited.OnPointerExit(data);
-            }
+            EventSystem.PointerEnter(go);
+        }
+        else
+        {
+            EventSystem.PointerExit(go);
         }
     }
 

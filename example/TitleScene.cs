@@ -36,10 +36,12 @@ public static class TitleScene
         B.Set(mode, "disabledColor", Color.gray);
         B.Set(mode, "SwitchPushSE", se);
 
-        // Name keyboard: a settings canvas that CreateWordPad fills with its pads; the name button opens it.
-        GameObject keyboard = B.Make("Canvas/KeyBoardBackground", typeof(Image), typeof(Canvas), typeof(AudioSetting_Canvas));
-        Button<bool>("Canvas/NameButton", keyboard.SetActive, true).GetComponent<Button>().onClick
-            .AddPersistent<bool>(on => keyboard.GetComponent<Canvas>().enabled = on, true);
+        // Name keyboard, filled by CreateWordPad with its pads; the name button opens it with the settings canvas.
+        GameObject keyboard = B.Make("Canvas/KeyBoardBackground", typeof(Image));
+        var settings = B.Add<Canvas>("SettingCanvas");
+        B.Ensure<AudioSetting_Canvas>(settings.gameObject);
+        settings.enabled = false;
+        Button<bool>("Canvas/NameButton", keyboard.SetActive, true).GetComponent<Button>().onClick.AddPersistent<bool>(on => settings.enabled = on, true);
         B.Make("Canvas/KeyBoardBackground/HoppinArrow", typeof(Image), typeof(HoppinArrow));
         var names = scripts.GetComponent<PlayerNameManager>();
         B.Set(names, "playerNameText", Text("Canvas/PlayerNameText", ""));
@@ -134,7 +136,7 @@ public static class TitleScene
         GameObject prefab = Engine.Prefab("DontDestroyObject");
         prefab.AddComponent<DontDestroyManager>();
         prefab.AddComponent<exe_awake>();
-        // TODO: B.Set(prefab.GetComponent<DontDestroyManager>(), "playerCube_obj", SoloScene.CubePrefab());
+        B.Set(prefab.GetComponent<DontDestroyManager>(), "playerCube_obj", SoloScene.CubePrefab());
         B.Fill(prefab);
         return prefab;
     }

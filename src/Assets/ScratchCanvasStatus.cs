@@ -1023,7 +1023,7 @@ public class ScratchCanvasStatus : MonoBehaviour
                         if (judge && j < maxPixel && x > 0 && y > 0 && this.pixels[x + drawTexture.width * y] != lineColor && this.pixels[x + drawTexture.width * y] != color && x < drawTexture.width)
                         {
                             //２Pの上から塗る設定になっているかを確認する
-                            if (VariableScripts.RePaint_1P_bool == true)
+                            if (VariableScripts.RePaint_1P_bool == true && this.pixels[x + drawTexture.width * y] != fieldColor)
                             {
                                 buffer.SetValue(color, x + drawTexture.width * y);
                                 this.pixels[x + drawTexture.width * y] = this.brushColor;
@@ -1035,7 +1035,7 @@ public class ScratchCanvasStatus : MonoBehaviour
                                     VariableScripts.Value_2P--;
                                 }
                             }
-                            else if (VariableScripts.RePaint_1P_bool == false)
+                            else
                             {
                                 //空白地形しか塗らない
                                 if (this.pixels[x + drawTexture.width * y] == fieldColor)
@@ -1146,7 +1146,7 @@ public class ScratchCanvasStatus : MonoBehaviour
                         if (judge && j < maxPixel && x > 0 && y > 0 && this.pixels[x + drawTexture.width * y] != lineColor && this.pixels[x + drawTexture.width * y] != color && x < drawTexture.width)
                         {
                             //１Pの上から塗る設定になっているかを確認する
-                            if (VariableScripts.RePaint_2P_bool == true)
+                            if (VariableScripts.RePaint_2P_bool == true && this.pixels[x + drawTexture.width * y] != fieldColor)
                             {
                                 buffer.SetValue(color, x + drawTexture.width * y);
                                 this.pixels[x + drawTexture.width * y] = this.brushColor;
@@ -1158,7 +1158,7 @@ public class ScratchCanvasStatus : MonoBehaviour
                                     VariableScripts.Value_2P++;
                                 }
                             }
-                            else if (VariableScripts.RePaint_2P_bool == false)
+                            else
                             {
                                 //空白地形しか塗らない
                                 if (this.pixels[x + drawTexture.width * y] == fieldColor)

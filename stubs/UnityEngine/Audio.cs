@@ -3,6 +3,13 @@ namespace UnityEngine
 {
     public class AudioClip : Object
     {
+        // A blank clip has no length and plays until stopped; one made with Create ends after its samples.
+        public float length { get; private set; }
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+        {
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
+        }
     }
 
     public class AudioSource : Behaviour
@@ -12,16 +19,20 @@ namespace UnityEngine
         public bool mute;
         public bool loop;
 
-        public bool isPlaying { get; private set; }
+        bool playing;
+        float endsAt;
+
+        public bool isPlaying => playing && (loop || Time.time < endsAt);
 
         public void Play()
         {
-            isPlaying = true;
+            playing = true;
+            endsAt = clip != null && clip.length > 0 ? Time.time + clip.length : float.PositiveInfinity;
         }
 
         public void Stop()
         {
-            isPlaying = false;
+            playing = false;
         }
 
         public void PlayOneShot(AudioClip clip)

@@ -31,7 +31,7 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; set; }
         public static string inputString { get; set; } = "";
-        public static bool anyKeyDown => pressed.Count > 0 || Array.IndexOf(buttonsDown, true) >= 0;
+        public static bool anyKeyDown => pressed.Count > 0 || inputString != "" || Array.IndexOf(buttonsDown, true) >= 0;
 
         // Host side: a key goes down or up; GetKeyDown/GetKeyUp see it during the next frame only.
         public static void SetKey(KeyCode key, bool down)

@@ -32,7 +32,19 @@ namespace UnityEngine.SceneManagement
 
         internal static void RaiseLoaded(int buildIndex)
         {
-            sceneLoaded?.Invoke(new Scene { buildIndex = buildIndex }, LoadSceneMode.Single);
+            // A handler that throws is logged and the others still run, as in Unity.
+            foreach (Action<Scene, LoadSceneMode> handler in sceneLoaded?.GetInvocationList() ?? new Delegate[0])
+            {
+                try
+                {
+                    handler(new Scene { buildIndex = buildIndex }, LoadSceneMode.Single);
+                }
+                catch (Exception e)
+                {
+                    Engine.Errors.Add(e);
+                    Console.Error.WriteLine(e);
+                }
+            }
         }
     }
 }

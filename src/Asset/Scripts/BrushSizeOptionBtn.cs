@@ -134,23 +134,23 @@ public class BrushSizeOptionBtn : MonoBehaviour
             {
                 case BrushSize_2P:
                     BtnImageChange(BrushSizeImage_S);
-                    BtnImageChange(BrushSize_2P, PhotonNetwork.isMasterClient);
+                    BtnImageChange(BrushSize_2P, false);
                     break;
                 case BRUSHSIZE_M:
                     BtnImageChange(BrushSizeImage_M);
-                    BtnImageChange(BRUSHSIZE_M, PhotonNetwork.isMasterClient);
+                    BtnImageChange(BRUSHSIZE_M, false);
                     break;
                 case BRUSHSIZE_L:
                     BtnImageChange(BrushSizeImage_L);
-                    BtnImageChange(BRUSHSIZE_L, PhotonNetwork.isMasterClient);
+                    BtnImageChange(BRUSHSIZE_L, false);
                     break;
                 case BRUSHSIZE_2L:
                     BtnImageChange(BrushSizeImage_2L);
-                    BtnImageChange(BRUSHSIZE_2L, PhotonNetwork.isMasterClient);
+                    BtnImageChange(BRUSHSIZE_2L, false);
                     break;
                 case BRUSHSIZE_3L:
                     BtnImageChange(BrushSizeImage_3L);
-                    BtnImageChange(BRUSHSIZE_3L, PhotonNetwork.isMasterClient);
+                    BtnImageChange(BRUSHSIZE_3L, false);
                     break;
                 default:
                     break;
@@ -518,23 +518,23 @@ public class BrushSizeOptionBtn : MonoBehaviour
         {
             case BrushSize_2P:
                 BtnImageChange(BrushSizeImage_S);
-                BtnImageChange(BrushSize_2P, PhotonNetwork.isMasterClient);
+                BtnImageChange(BrushSize_2P, false);
                 break;
             case BRUSHSIZE_M:
                 BtnImageChange(BrushSizeImage_M);
-                BtnImageChange(BRUSHSIZE_M, PhotonNetwork.isMasterClient);
+                BtnImageChange(BRUSHSIZE_M, false);
                 break;
             case BRUSHSIZE_L:
                 BtnImageChange(BrushSizeImage_L);
-                BtnImageChange(BRUSHSIZE_L, PhotonNetwork.isMasterClient);
+                BtnImageChange(BRUSHSIZE_L, false);
                 break;
             case BRUSHSIZE_2L:
                 BtnImageChange(BrushSizeImage_2L);
-                BtnImageChange(BRUSHSIZE_2L, PhotonNetwork.isMasterClient);
+                BtnImageChange(BRUSHSIZE_2L, false);
                 break;
             case BRUSHSIZE_3L:
                 BtnImageChange(BrushSizeImage_3L);
-                BtnImageChange(BRUSHSIZE_3L, PhotonNetwork.isMasterClient);
+                BtnImageChange(BRUSHSIZE_3L, false);
                 break;
             default:
                 break;

@@ -6,12 +6,9 @@ using UnityEngine;
 /// </summary>
 public static class BGM_SE_MuteManagement
 {
-    private static bool isMute = false;
-
     public static IEnumerator MuteStateChange()
     {
-        isMute = !isMute;
-        AudioListener.volume = isMute ? 0.0f : 1.0f;
+        AudioListener.volume = AudioListener.volume > 0.0f ? 0.0f : 1.0f;
         yield return null;
     }
 }

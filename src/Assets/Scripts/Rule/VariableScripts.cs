@@ -476,6 +476,7 @@ public class VariableScripts : MonoBehaviour
             PlayerCollision_bool = (bool)room_inf[KEY_PLAYER_COLLISION];
 
             isMaster = PhotonNetwork.isMasterClient;
+            PlayerID_int = isMaster ? 1 : 2;
             m_photonView = GetComponent<PhotonView>();
             if (PhotonNetwork.isMasterClient)
             {
