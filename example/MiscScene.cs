@@ -12,6 +12,7 @@ public static class MiscScene
         GameObject camera = B.Make("Main Camera", typeof(Camera));
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0, 10, 0);
+        camera.GetComponent<Camera>().orthographicSize = 4.5f;
         B.Make("EventSystem", typeof(EventSystem));
 
         // CreateObjects puts a player cube on the stage; the cube looks up "Stage" and "ScriptsObject".

@@ -15,7 +15,8 @@ public static class Prefabs
     }
 
     // The cube a player moves and paints with: tagged "Player" and kept out of the rays (layer 2) so that the
-    // camera's ray finds the stage under it; its ink slider, face picture and name ride on it.
+    // camera's ray finds the stage under it; its ink slider, face picture and name ride on it. A paint sound lasts
+    // 0.3 s: each one started spends ink.
     static GameObject PlayerCube()
     {
         GameObject cube = Engine.Prefab("PlayerCube");
@@ -36,6 +37,7 @@ public static class Prefabs
         Builder.Set(operation, "thisPowerSlider", slider);
         Builder.Set(operation, "thisPowerSliderFill_image", Builder.Add<Image>(cube, "InkSlider/Fill"));
         Builder.Set(operation, "paintSE", Builder.Add<AudioSource>(cube, "PaintSE"));
+        Builder.Set(operation, "paintSEList", new[] { AudioClip.Create("PaintSE1", 13230, 1, 44100, false), AudioClip.Create("PaintSE2", 13230, 1, 44100, false) });
         Builder.Set(operation, "healingEffectObject", Effect("HealingEffect"));
         Builder.Set(operation, "repaintEffectObject", Effect("RepaintEffect"));
         GameObject mark = Builder.Make(cube, "RePaintMark");

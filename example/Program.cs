@@ -7,7 +7,7 @@ public static class Program
 {
     public static void Main()
     {
-        string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "EyeMoTPaint3DX");
+        string data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "EyeMoTPaint3DX");
         Host.Start(data);
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null && Host.Execute(line))

@@ -36,6 +36,7 @@ public static class SoloScene
         B.Set(B.Add<StageCreater>("StageCreater"), "stageImages", new[] { B.Texture(TextureWidth, TextureHeight, Color.white) });
 
         // The heal areas at the start points (1P x 6, CPU x -6), where an empty cube refills; shown with limited ink only.
+        // They, the repaint item and the cubes are on layer 2 (Ignore Raycast): the mouse's ray goes on to the stage.
         var heals = new GameObject[2];
         for (int i = 0; i < 2; i++)
         {
@@ -46,7 +47,7 @@ public static class SoloScene
             heals[i].GetComponent<BoxCollider>().isTrigger = true;
             heals[i].GetComponent<BoxCollider>().size = new Vector3(2, 1, 2);
             var reminder = new GameObject("HealingReminderEffectParticle");
-            reminder.AddComponent<ParticleSystem>().Stop();
+            reminder.AddComponent<ParticleSystem>();
             reminder.transform.position = heals[i].transform.position;
         }
         GameObject item = B.Make("RePaintItem", typeof(BoxCollider));
@@ -115,6 +116,7 @@ public static class SoloScene
         B.Set(clock, "optionCanvas", options);
 
         // The match's screen: clock, shares, gauges, ink warning.
+        B.Add<Canvas>("Canvas");
         foreach (string field in new[] { "countdownText", "GameTimeText", "paintTheAreaText", "colorRatioText_1P", "colorRatioText_2P" })
         {
             B.Set(clock, field, Text("Canvas/" + char.ToUpperInvariant(field[0]) + field.Substring(1)));

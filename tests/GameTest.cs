@@ -3,6 +3,8 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -23,6 +25,14 @@ public abstract class GameTest : IDisposable
         Console.SetOut(Log);
         Host.Output = Log;
         Host.Start(Folder);
+        // The eye-mouse helper answers from its own thread: a test ends only after its start-up exchange.
+        SpinWait.SpinUntil(() =>
+        {
+            lock (Console.Out)
+            {
+                return Log.ToString().Contains("args.Data: 1");
+            }
+        }, 5000);
     }
 
     // The game keeps its state in statics: back to their initial values, as at a fresh start.
@@ -41,8 +51,21 @@ public abstract class GameTest : IDisposable
                     f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
                 }
             }
-            type.TypeInitializer?.Invoke(null, null);
+            if (type.TypeInitializer != null)
+            {
+                Rerun(type.TypeInitializer);
+            }
         }
+    }
+
+    // Runs a static initializer again: reflection's Invoke no longer reruns one that already ran.
+    static void Rerun(ConstructorInfo initializer)
+    {
+        var method = new DynamicMethod("Rerun", null, Type.EmptyTypes, initializer.DeclaringType, true);
+        ILGenerator il = method.GetILGenerator();
+        il.Emit(OpCodes.Call, initializer);
+        il.Emit(OpCodes.Ret);
+        method.Invoke(null, null);
     }
 
     protected void Run(params string[] lines)

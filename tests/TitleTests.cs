@@ -14,6 +14,20 @@ public class TitleTests : GameTest
 {
     const string Pads = "Canvas/KeyBoardBackground/WordPadParent/";
 
+    // The eye-mouse helper's handshake ends before a test goes on, so no test quits while it still writes to it.
+    public TitleTests()
+    {
+        AwaitAnswers("1", 1);
+    }
+
+    // Quits and starts again on the same data folder.
+    void Restart()
+    {
+        Run("quit");
+        Host.Start(Folder);
+        AwaitAnswers("1", 2);
+    }
+
     // Lines the eye-mouse helper answered so far (it answers from its own thread).
     int Answers(string line)
     {
@@ -38,6 +52,23 @@ public class TitleTests : GameTest
             [VariableScripts.PLAYER_INK_COLOR_B_1P] = 0f
         }, Enumerable.Repeat(VariableScripts.PLAYER_ATTRIBUTE_PLAYER, players).ToArray());
 
+    // Keeps the properties of the room this client makes, as made (the battle scene's master rewrites them at once).
+    sealed class RoomSpy : MonoBehaviour
+    {
+        public Hashtable Made;
+
+        void OnCreatedRoom()
+        {
+            Made = new Hashtable();
+            foreach (var pair in PhotonNetwork.room.CustomProperties)
+            {
+                Made[pair.Key] = pair.Value;
+            }
+        }
+    }
+
+    // A pad in CreateWordPad's order (0-26 q..m and ".", 27 delete, 28 case, 29 Enter): clones share one name, so a
+    // path reaches only the first of each kind.
     static GameObject Key(int index) => Host.Find(Pads.TrimEnd('/')).transform.GetChild(index).gameObject;
 
     [Fact]
@@ -45,8 +76,7 @@ public class TitleTests : GameTest
     {
         Run("wait 0.2");
         Assert.Equal("Canvas/VersionText: shown text \"Ver.1.0\"", Show("Canvas/VersionText"));
-        AwaitAnswers("StartUp", 1);
-        AwaitAnswers("1", 1);
+        Assert.Equal(1, Answers("StartUp"));
         Assert.Contains("request : ", Log.ToString());
         Run("click Canvas/SoloButton", "wait 0.1");
         SceneManager.LoadScene(0);
@@ -79,8 +109,7 @@ public class TitleTests : GameTest
         Assert.False(GameObject.Find("SettingCanvas").GetComponent<Canvas>().enabled);
         Assert.Equal("qW", VariableScripts.MyName);
         Assert.Empty(Engine.Errors);
-        Run("quit");
-        Host.Start(Folder);
+        Restart();
         Assert.Equal("Canvas/PlayerNameText: shown text \"qW\"", Show("Canvas/PlayerNameText"));
     }
 
@@ -94,8 +123,7 @@ public class TitleTests : GameTest
         Assert.Equal("Bob", VariableScripts.MyName);
         Run("click Canvas/NameButton", "key backspace", "key backspace", "key backspace", "key return");
         Assert.Equal(first, Show("Canvas/PlayerNameText"));
-        Run("quit");
-        Host.Start(Folder);
+        Restart();
         Assert.Equal(first, Show("Canvas/PlayerNameText"));
     }
 
@@ -106,8 +134,7 @@ public class TitleTests : GameTest
         Run("click Canvas/InputMode/SwitchModeButton");
         Assert.True(VariableScripts.isSwitchMode);
         Assert.Equal("Canvas/InputMode/GazeModeButton: shown colour " + Color.gray, Show("Canvas/InputMode/GazeModeButton"));
-        Run("quit");
-        Host.Start(Folder);
+        Restart();
         Assert.True(VariableScripts.isSwitchMode);
         Assert.Equal("Canvas/InputMode/SwitchModeButton: shown colour " + Color.white, Show("Canvas/InputMode/SwitchModeButton"));
         Run("click Canvas/InputMode/GazeModeButton");
@@ -139,12 +166,13 @@ public class TitleTests : GameTest
     [Fact]
     public void AnEmptyRoomIsCreatedWithStringColourNamesAndLoadsTheBattleAsFirstPlayer()
     {
+        var spy = new GameObject("RoomSpy").AddComponent<RoomSpy>();
         Run("click Canvas/MultiButton", "click Canvas/Rooms/Room04");
         Assert.Contains("scene 1 loaded", Log.ToString());
         Assert.Equal("Room04", PhotonNetwork.room.Name);
         Assert.True(PhotonNetwork.isMasterClient);
         Assert.Equal(VariableScripts.PLAYER_ATTRIBUTE_PLAYER, PhotonNetwork.playerName);
-        Hashtable props = PhotonNetwork.room.CustomProperties;
+        Hashtable props = spy.Made;
         Assert.Equal(VariableScripts.MyName, props[VariableScripts.KEY_PLAYERNAME_1P]);
         Assert.Equal(1, props[VariableScripts.KEY_SCENECODE]);
         Assert.Equal(true, props[VariableScripts.KEY_REPAINT_ENABLED]);
@@ -301,7 +329,6 @@ public class TitleTests : GameTest
     [Fact]
     public void BTogglesMuteAndXOrTheGazeButtonTogglesTheEyeMouse()
     {
-        AwaitAnswers("1", 1);
         Run("key b");
         Assert.Equal(0f, AudioListener.volume);
         Run("key b");

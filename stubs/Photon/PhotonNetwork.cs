@@ -59,7 +59,8 @@ public static class PhotonNetwork
         }
         if (PhotonServer.Unreachable)
         {
-            Engine.Broadcast("OnFailedToConnectToPhoton", DisconnectCause.ExceptionOnConnect);
+            // The failure comes with a later frame, as PUN's does.
+            Post(() => Engine.Broadcast("OnFailedToConnectToPhoton", DisconnectCause.ExceptionOnConnect));
             return true;
         }
         connected = true;
