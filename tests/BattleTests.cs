@@ -27,7 +27,9 @@ public class BattleTests : GameTest
         Run("click OptionCanvas/Options/OKBtn", "remote rpc ScriptsObject RPC_SetPlayer_StatesSecond true", "wait 8");
     }
 
-    static bool Enabled(string path) => global::Host.Find(path).GetComponent<Canvas>().enabled;
+    static T Get<T>(string path) where T : Component => Host.Find(path).GetComponent<T>();
+
+    static bool Enabled(string path) => Get<Canvas>(path).enabled;
 
     static GameObject Cube(int player) =>
         Object.FindObjectsOfType<PlayerStatus>().Select(s => s.gameObject).Single(c => c.GetComponent<PhotonView>().PlayerId == player);
@@ -40,6 +42,8 @@ public class BattleTests : GameTest
         Host1P();
         Assert.Equal("Canvas/WaitingText: shown text \"Waiting for Player...\"", Show("Canvas/WaitingText"));
         ReadyBoth();
+        Assert.False(Enabled("StandByCanvas"));
+        Assert.Equal("playingBGM", GameObject.Find("SoundObjects/BGMObject").GetComponent<AudioSource>().clip.name);
         Assert.Equal("Canvas/WaitingText: shown text \"\"", Show("Canvas/WaitingText"));
         Assert.Equal("Canvas/MineText_1P: shown text \"- " + VariableScripts.MyName + " -\"", Show("Canvas/MineText_1P"));
         Assert.Equal("Canvas/MineText_2P: shown text \"- Bob -\"", Show("Canvas/MineText_2P"));
@@ -52,7 +56,7 @@ public class BattleTests : GameTest
         Assert.False(Enabled("OptionCanvas"));
         Assert.Equal("Canvas/CountdownText: shown text \"Start!\"", Show("Canvas/CountdownText"));
         Run("mouse 1500 700", "wait 1", "mouse 1700 300", "wait 1");
-        Assert.Equal(new Vector3(6.85f, 0.25f, -2.22f), Cube(1).transform.position, new Vec(0.01f));
+        Assert.InRange(Vector3.Distance(new Vector3(6.85f, 0.25f, -2.22f), Cube(1).transform.position), 0f, 0.01f);
         float share = float.Parse(Show("Canvas/ColorRatioText_1P").Split('"')[1].TrimEnd('%'));
         Assert.True(share > 1f, Show("Canvas/ColorRatioText_1P"));
         Assert.StartsWith("Canvas/GameTimeText: shown text \"57.", Show("Canvas/GameTimeText"));
@@ -60,20 +64,21 @@ public class BattleTests : GameTest
         Run("wait 63");
         Assert.Equal("Canvas/CountdownText: shown text \"YOU WIN!\"", Show("Canvas/CountdownText"));
         Assert.Equal("ResultEffects/Win: shown", Show("ResultEffects/Win"));
-        Assert.Equal(Color.yellow, global::Host.Find("Canvas/WinLamp_1P_1").GetComponent<Image>().color);
+        Assert.Equal(Color.yellow, Get<Image>("Canvas/WinLamp_1P_1").color);
         Run("wait 5", "remote rpc ScriptsObject RPC_SecondPlayerSetPos", "wait 4");
         Assert.Equal("Canvas/RoundText: shown text \"Round 2\"", Show("Canvas/RoundText"));
+        // The second round on a short clock: the second win ends the match.
         Run("wait 6");
         VariableScripts.GameTime = 1f;
         Run("wait 11");
         Assert.Equal(2, VariableScripts.WinNum_1P_int);
-        Assert.Equal("Canvas/RetryBtn: shown", Show("Canvas/RetryBtn").Split(" colour")[0]);
+        Assert.All(new[] { "Title", "Retry", "Exit" }, b => Assert.StartsWith("Canvas/" + b + "Btn: shown", Show("Canvas/" + b + "Btn")));
 
         Run("click Canvas/RetryBtn", "wait 0.5");
         Assert.Equal("Canvas/WaitingText: shown text \"Waiting for Player...\"", Show("Canvas/WaitingText"));
         Run("remote rpc ScriptsObject RPC_StandByOK_S_bool", "remote rpc ScriptsObject RPCFunc true", "wait 0.5");
         Assert.Equal("Canvas/WaitingText: shown text \"\"", Show("Canvas/WaitingText"));
-        Assert.Equal(Color.gray, global::Host.Find("Canvas/WinLamp_1P_1").GetComponent<Image>().color);
+        Assert.Equal(Color.gray, Get<Image>("Canvas/WinLamp_1P_1").color);
         Assert.Equal(0, VariableScripts.WinNum_1P_int);
 
         Run("remote leave Bob", "wait 0.5");
@@ -91,7 +96,7 @@ public class BattleTests : GameTest
         Assert.Equal(0.851f, VariableScripts.PlayerColor_2P_R);
         Assert.Equal("Canvas/ColorName_1P: shown text \"AquaMarine\"", Show("Canvas/ColorName_1P"));
         Assert.Equal("Canvas/MineText_1P: shown text \"- Alice -\"", Show("Canvas/MineText_1P"));
-        Assert.Equal("- " + VariableScripts.MyName + " -", global::Host.Find("Canvas/MineText_2P").GetComponent<TMPro.TMP_Text>().text);
+        Assert.Equal("- " + VariableScripts.MyName + " -", Get<TMPro.TMP_Text>("Canvas/MineText_2P").text);
         Assert.Equal(new Vector3(-6f, 0.25f, 0.489f), Cube(2).transform.position);
         Assert.True(Cube(2).GetComponent<PhotonView>().isMine);
         Assert.True(Enabled("StandByCanvas"));
@@ -111,7 +116,7 @@ public class BattleTests : GameTest
         Assert.Contains(PhotonServer.SentRpcs, r => r.Method == "RPC_BrushSize_2P_Change" && (float)r.Args[0] == 1.25f && r.Target == PhotonTargets.MasterClient);
         Assert.Contains(PhotonServer.SentRpcs, r => r.Method == "RPC_SetPlayer_StatesSecond" && (bool)r.Args[0]);
         Assert.Equal(1.25f, VariableScripts.BrushSize_2P);
-        Assert.Equal(new Color(0.851f, 0.224f, 0.306f), global::Host.Find("OptionCanvas/Options/BrushMarks_2P/2L").GetComponent<Image>().color);
+        Assert.Equal(new Color(0.851f, 0.224f, 0.306f), Get<Image>("OptionCanvas/Options/BrushMarks_2P/2L").color);
         Assert.Equal("OptionCanvas/SettingOKText: shown text \"Waiting for the other player...\"", Show("OptionCanvas/SettingOKText"));
         Assert.Empty(Engine.Errors);
     }
@@ -127,13 +132,13 @@ public class BattleTests : GameTest
         // The second player chose its own colour: every client redraws its colours, the marks included.
         Run("remote rpc ScriptsObject ColorUserSelect_PunRPC", "wait 0.5");
         string[] sizes = { "S", "M", "L", "2L", "3L" };
-        Color Mark(string p, string size) => global::Host.Find("OptionCanvas/Options/BrushMarks_" + p + "/" + size).GetComponent<Image>().color;
+        Color Mark(string p, string size) => Get<Image>("OptionCanvas/Options/BrushMarks_" + p + "/" + size).color;
         Assert.Equal(new[] { false, false, false, false, true }, sizes.Select(b => Mark("1P", b) == first));
         Assert.Equal(new[] { true, false, false, false, false }, sizes.Select(b => Mark("2P", b) == second));
         Assert.Equal(1.5f, VariableScripts.BrushSize_1P);
         Assert.Equal("Canvas/BrushSizeText_1P: shown text \"x 1.5\"", Show("Canvas/BrushSizeText_1P"));
         Assert.Equal("Canvas/BrushSizeText_2P: shown text \"x 0.5\"", Show("Canvas/BrushSizeText_2P"));
-        Assert.Equal(second, global::Host.Find("Canvas/InkGauge_2P/Gauge").GetComponent<Image>().color);
+        Assert.Equal(second, Get<Image>("Canvas/InkGauge_2P/Gauge").color);
 
         // The cube paints a disc of its size: radius 1.5 x 3 pixels of the 160 x 90 field.
         SettingsOK();
@@ -245,8 +250,8 @@ public class BattleTests : GameTest
         EndRound(100f, 500f);
         Assert.Equal("Canvas/CountdownText: shown text \"<color=#00a1e9>YOU LOSE...</color>\"", Show("Canvas/CountdownText"));
         Assert.Equal("ResultEffects/Lose: shown", Show("ResultEffects/Lose"));
-        Assert.Equal(Color.yellow, global::Host.Find("Canvas/WinLamp_2P_1").GetComponent<Image>().color);
-        Assert.Equal(Color.gray, global::Host.Find("Canvas/WinLamp_1P_1").GetComponent<Image>().color);
+        Assert.Equal(Color.yellow, Get<Image>("Canvas/WinLamp_2P_1").color);
+        Assert.Equal(Color.gray, Get<Image>("Canvas/WinLamp_1P_1").color);
         NextRound();
         Assert.Equal("Canvas/RoundText: shown text \"Round 2\"", Show("Canvas/RoundText"));
 
@@ -332,19 +337,5 @@ public class BattleTests : GameTest
         }
         Assert.Equal((100, 1.5f), (VariableScripts.InkAmount_2P_int, VariableScripts.BrushSize_2P));
         Assert.Empty(Engine.Errors);
-    }
-
-    sealed class Vec : System.Collections.Generic.IEqualityComparer<Vector3>
-    {
-        readonly float tolerance;
-
-        public Vec(float tolerance)
-        {
-            this.tolerance = tolerance;
-        }
-
-        public bool Equals(Vector3 a, Vector3 b) => Vector3.Distance(a, b) <= tolerance;
-
-        public int GetHashCode(Vector3 v) => 0;
     }
 }

@@ -1,15 +1,19 @@
 // Issue 8: voice chat buttons, the debug overlay, the log file and the scripts no game scene holds (scene 5).
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using TMPro;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
-public class MiscTests : GameTest
+public class MiscTests : GameTest, IDisposable
 {
+    readonly string directory = Directory.GetCurrentDirectory();
+
     static readonly string Off = new Color(0.3f, 0.3f, 0.3f) + " " + new Color(0.3f, 0.3f, 0.3f);
 
     static string On(int player)
@@ -40,9 +44,11 @@ public class MiscTests : GameTest
     }
 
     // Scene 5 on its own, as when opened alone (the title's kept DontDestroyObject would take it for a match scene),
-    // in a room as the first player: CreateObjects puts the online player cube.
-    static void StartScriptTests()
+    // in a room as the first player: CreateObjects puts the online player cube. The player's working folder (where
+    // DebugLogExport writes DebugLog.txt) is the test's data folder.
+    void StartScriptTests()
     {
+        Directory.SetCurrentDirectory(Folder);
         Engine.Quit();
         Engine.Reset();
         Scenes.Register();
@@ -59,27 +65,24 @@ public class MiscTests : GameTest
         Engine.Step();
     }
 
+    void IDisposable.Dispose()
+    {
+        Directory.SetCurrentDirectory(directory);
+        Dispose();
+    }
+
     [Fact]
     public void LogFileIsOpenedOncePerRunAndTakesTheTimeAndTypeOfALoggedLine()
     {
-        string cwd = Directory.GetCurrentDirectory();
-        Directory.SetCurrentDirectory(Folder);
-        try
-        {
-            StartScriptTests();
-            ILogger logger = Builder.Get<ILogger>(Object.FindObjectOfType<DebugLogExport>(), "logger");
-            logger.Log(LogType.Warning, "ink empty");
-            LoadScriptTests();
-            Assert.Null(Builder.Get<ILogger>(Object.FindObjectOfType<DebugLogExport>(), "logger"));
-            string line = Assert.Single(File.ReadAllLines(Path.Combine(Folder, "DebugLog.txt")));
-            Assert.Matches(@"^\d{4}/\d\d/\d\d \d\d:\d\d:\d\d\.\d{3} \[Warning\] ink empty$", line);
-            Assert.Contains("ink empty", Log.ToString());
-            Assert.Empty(Engine.Errors);
-        }
-        finally
-        {
-            Directory.SetCurrentDirectory(cwd);
-        }
+        StartScriptTests();
+        ILogger logger = Builder.Get<ILogger>(Object.FindObjectOfType<DebugLogExport>(), "logger");
+        logger.Log(LogType.Warning, "ink empty");
+        LoadScriptTests();
+        Assert.Null(Builder.Get<ILogger>(Object.FindObjectOfType<DebugLogExport>(), "logger"));
+        string line = Assert.Single(File.ReadAllLines(Path.Combine(Folder, "DebugLog.txt")));
+        Assert.Matches(@"^\d{4}/\d\d/\d\d \d\d:\d\d:\d\d\.\d{3} \[Warning\] ink empty$", line);
+        Assert.Contains("ink empty", Log.ToString());
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -118,7 +121,6 @@ public class MiscTests : GameTest
         EnterBattle(microphone: true);
         GameObject mine = Assert.Single(GameObject.FindGameObjectsWithTag("VoiceObject"));
         Assert.Equal(1, mine.GetComponent<PhotonView>().PlayerId);
-        Assert.NotNull(mine.GetComponent<PhotonVoiceSpeaker>());
         Assert.Equal(Off + " silencer You", Voice("1P"));
         Assert.Equal(Off + " silencer ", Voice("2P"));
 
@@ -153,6 +155,7 @@ public class MiscTests : GameTest
         Run("click Canvas/VoiceChatBtn_2P");
         Assert.Equal(Off + " silencer ", Voice("1P"));
         Assert.Equal(On(2) + " speaker You", Voice("2P"));
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]

@@ -143,6 +143,8 @@ public class ModeTests : GameTest
         Assert.Equal(0, VariableScripts.OtherCounter_1P);
         Assert.Equal("Canvas/DamageImage: shown colour " + new Color(1f, 1f, 1f, 0f), Show("Canvas/DamageImage"));
         Run(Mouse(4f, 0f));
+        foreach (var go in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects()) System.IO.File.AppendAllText("/tmp/mode.log", go.name + " " + (go.GetComponent<PhotonView>()?.isMine) + " " + (go.GetComponent<PhotonView>()?.PlayerId) + "\n");
+        System.IO.File.AppendAllText("/tmp/mode.log", PhotonNetwork.playerName + " " + Builder.Get<bool>(UnityEngine.Object.FindObjectOfType<PaintShapeManager>(), "waitingTextUpdate") + "\n");
         for (int i = 0; i < 4; i++) { System.IO.File.AppendAllText("/tmp/mode.log", VariableScripts.OtherCounter_1P + " " + Builder.Get<int>(UnityEngine.Object.FindObjectOfType<PaintShapeManager>(), "myPlayerNum") + " " + Show("Canvas/DamageImage") + " " + VariableScripts.GameStart + "\n"); Run("wait 0.03"); }
         Assert.True(VariableScripts.OtherCounter_1P > 0);
         Assert.Equal("Canvas/DamageImage: shown colour " + Color.white, Show("Canvas/DamageImage"));
