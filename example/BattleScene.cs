@@ -42,7 +42,13 @@ public static class BattleScene
         // Sounds: SE, BGM, countdown, gauge and the cheers.
         var sounds = new[] { "SEObject", "BGMObject", "CountDownSEObject", "GaugeSEObject", "CheerSEObject" }
             .Select(name => Builder.Add<AudioSource>("SoundObjects/" + name)).ToList();
+        // The BGM object plays the waiting BGM from the start; MainBattleSceneManager switches the two.
+        AudioClip waiting = AudioClip.Create("waitingBGM", 0, 2, 44100, false);
+        sounds[1].clip = waiting;
         sounds[1].loop = true;
+        sounds[1].Play();
+        Builder.Set(manager, "waitingBGM", waiting);
+        Builder.Set(manager, "playingBGM", AudioClip.Create("playingBGM", 0, 2, 44100, false));
         var sound = scripts.GetComponent<GameSoundManager>();
         Builder.Set(sound, "seObject", sounds[0]);
         Builder.Set(sound, "bgmObject", sounds[1]);
@@ -74,12 +80,14 @@ public static class BattleScene
         }
         Builder.Set(brush, "btnImageList", marks);
         var clicks = new UnityAction<float>[] { brush.ClickedBrushSizeBtn_S, brush.ClickedBrushSizeBtn_M, brush.ClickedBrushSizeBtn_L, brush.ClickedBrushSizeBtn_2L, brush.ClickedBrushSizeBtn_3L };
-        var brushButtons = BrushSizes.Select((b, i) => Button("OptionCanvas/Options/BrushBtn_" + b.name, clicks[i], b.size)).ToArray();
-        foreach (var (b, i) in BrushSizes.Select((b, i) => (b, i)))
+        var brushButtons = new Button[BrushSizes.Length];
+        for (int i = 0; i < BrushSizes.Length; i++)
         {
-            Builder.Set(brush, "BrushSizeImage_" + b.name, brushButtons[i].GetComponent<Image>());
+            GameObject button = Button("OptionCanvas/Options/BrushBtn_" + BrushSizes[i].name, clicks[i], BrushSizes[i].size);
+            Builder.Set(brush, "BrushSizeImage_" + BrushSizes[i].name, button.GetComponent<Image>());
+            brushButtons[i] = button.GetComponent<Button>();
         }
-        Builder.Set(brush, "brushSizeBtn_arr", brushButtons.Select(b => b.GetComponent<Button>()).ToArray());
+        Builder.Set(brush, "brushSizeBtn_arr", brushButtons);
         Builder.Set(brush, "variableScript_photonView", view);
         Builder.Set(brush, "selectSE", sounds[0]);
         Button ok = Button("OptionCanvas/Options/OKBtn", manager.ClickedSettingOKBtn, true);

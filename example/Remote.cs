@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
@@ -34,7 +35,7 @@ public static class Remote
                     Room(words[1], scene, words.Skip(3).ToArray());
                     break;
                 case "rpc" when words.Length >= 3 && PhotonNetwork.room != null:
-                    PhotonServer.Rpc(words[1], words[2], null, words.Skip(3).Select(Parse).ToArray());
+                    Rpc(words[1], words[2], words.Skip(3).Select(Parse).ToArray());
                     break;
                 default:
                     Host.Output.WriteLine(PhotonNetwork.room == null && words.FirstOrDefault() is "join" or "leave" or "rpc" ? "remote: not in a room" : usage);
@@ -81,6 +82,20 @@ public static class Remote
         PhotonServer.Leave(leaver);
     }
 
+    // An RPC from the other player (the first other one in the room) to the view of the object at PATH.
+    static void Rpc(string path, string method, object[] args)
+    {
+        GameObject target = GameObject.Find(path);
+        bool found = target != null && target.GetComponent<PhotonView>() != null && target.GetComponents<MonoBehaviour>()
+            .Any(mb => mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Any(m => m.Name == method && m.IsDefined(typeof(PunRPC), true)));
+        if (!found)
+        {
+            Host.Output.WriteLine("remote: no [PunRPC] " + method + " on " + path);
+            return;
+        }
+        PhotonServer.Rpc(path, method, null, args);
+    }
+
     // A room in the lobby whose first player (the master) has loaded the scene: its properties as the title made
     // them (rooms 04-06 with paint over, limited ink and bumping) and the colours its scene chose.
     static void Room(string room, int scene, string[] names)
@@ -114,15 +129,28 @@ public static class Remote
         SceneManager.sceneLoaded += SceneLoaded;
     }
 
-    // Entering a play scene of a room, this client is sent the cubes the players already in it put there.
+    // Entering a play scene of a room, this client is sent the cubes the players already in it put there and the
+    // master's first stream of the match: as fresh as this client's own, with the master's colours (the 15th to
+    // 17th values VariableScripts writes).
     static void SceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        if (scene.buildIndex >= 1 && scene.buildIndex <= 3 && PhotonNetwork.room != null)
+        if (scene.buildIndex < 1 || scene.buildIndex > 3 || PhotonNetwork.room == null)
         {
-            foreach (PhotonPlayer player in PhotonNetwork.playerList.Where(p => !p.IsLocal && p.NickName == VariableScripts.PLAYER_ATTRIBUTE_PLAYER))
-            {
-                Cube(player);
-            }
+            return;
+        }
+        foreach (PhotonPlayer player in PhotonNetwork.playerList.Where(p => !p.IsLocal && p.NickName == VariableScripts.PLAYER_ATTRIBUTE_PLAYER))
+        {
+            Cube(player);
+        }
+        PhotonView view = GameObject.Find("ScriptsObject")?.GetComponent<PhotonView>();
+        if (view != null && !PhotonNetwork.isMasterClient)
+        {
+            object[] stream = PhotonServer.Serialize(view);
+            Hashtable properties = PhotonNetwork.room.CustomProperties;
+            stream[14] = properties[VariableScripts.PLAYER_INK_COLOR_R_1P];
+            stream[15] = properties[VariableScripts.PLAYER_INK_COLOR_G_1P];
+            stream[16] = properties[VariableScripts.PLAYER_INK_COLOR_B_1P];
+            PhotonServer.Deserialize(view, PhotonNetwork.masterClient, stream);
         }
     }
 
