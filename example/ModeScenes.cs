@@ -2,8 +2,10 @@
 // TimeManager_NotPaintTheAreaMode and PaintShapeManager (TraceLineManager in scene 2) run on "ScriptsObject".
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -18,9 +20,10 @@ public static class ModeScenes
     public static void BuildTraceLine()
     {
         Texture2D image = Builder.Texture(180, 320, Color.white);
-        Fill(image, 0, 180, 32, 48, Color.black);
-        Fill(image, 0, 180, 272, 288, Color.black);
+        Paint(image, 0, 180, 32, 48, Color.black);
+        Paint(image, 0, 180, 272, 288, Color.black);
         Common(typeof(TraceLineManager), image, 90f, new Vector3(9f, 0.1f, 16f));
+        // A trigger the rays pass through (layer 2), so the cube over it still stands and paints on the stage.
         GameObject goal = Builder.Make("GoalLine", typeof(BoxCollider));
         goal.tag = "GoalLine";
         goal.layer = 2;
@@ -38,11 +41,11 @@ public static class ModeScenes
         Texture2D image = Builder.Texture(160, 90, Color.white);
         foreach (int left in new[] { 10, 90 })
         {
-            Fill(image, left, left + 60, 10, 12, Color.black);
-            Fill(image, left, left + 60, 78, 80, Color.black);
-            Fill(image, left, left + 2, 10, 80, Color.black);
-            Fill(image, left + 58, left + 60, 10, 80, Color.black);
-            Fill(image, left + 27, left + 33, 42, 48, new Color(1f, 0f, 1f));
+            Paint(image, left, left + 60, 10, 12, Color.black);
+            Paint(image, left, left + 60, 78, 80, Color.black);
+            Paint(image, left, left + 2, 10, 80, Color.black);
+            Paint(image, left + 58, left + 60, 10, 80, Color.black);
+            Paint(image, left + 27, left + 33, 42, 48, new Color(1f, 0f, 1f));
         }
         Common(typeof(PaintShapeManager), image, 180f, new Vector3(16f, 0.1f, 9f));
         Builder.Fill();
@@ -56,6 +59,7 @@ public static class ModeScenes
         camera.transform.position = new Vector3(0f, 10f, 0f);
         Builder.Make("EventSystem", typeof(EventSystem));
 
+        // The stage shows a copy of the image, which StageCreater puts back when the stage is made again.
         GameObject stage = Builder.Make("Stage", typeof(MeshRenderer), typeof(BoxCollider), typeof(ScratchCanvasStatus), typeof(StageCreater));
         stage.tag = "Stage";
         stage.transform.eulerAngles = new Vector3(0f, yaw, 0f);
@@ -66,127 +70,101 @@ public static class ModeScenes
         stage.GetComponent<MeshRenderer>().material.mainTexture = shown;
         Builder.Set(stage.GetComponent<StageCreater>(), "stageImages", new[] { image });
 
+        // The mode's scripts; the manager has a PhotonView of its own for its RPC and stream.
         GameObject scripts = Builder.Make("ScriptsObject", typeof(PhotonView), typeof(VariableScripts), typeof(TimeManager_NotPaintTheAreaMode),
             typeof(SliderManager), typeof(GameSoundManager), managerType);
-        PhotonView managerView = scripts.AddComponent<PhotonView>();
         var variables = scripts.GetComponent<VariableScripts>();
         var time = scripts.GetComponent<TimeManager_NotPaintTheAreaMode>();
         var manager = (PaintShapeManager)scripts.GetComponent(managerType);
+        var sliders = scripts.GetComponent<SliderManager>();
+        Builder.Set(manager, "m_photonView", scripts.AddComponent<PhotonView>());
+        Builder.Set(manager, "variableScript_photonView", scripts.GetComponent<PhotonView>());
+        Builder.Set(time, "stageNum", 1);
 
-        var sounds = new List<AudioSource>();
-        foreach (string name in new[] { "SEObject", "DamageSEObject", "BGMObject", "CountDownSEObject", "GaugeSEObject", "CheerSEObject" })
-        {
-            sounds.Add(Builder.Add<AudioSource>("SoundObjects/" + name));
-        }
+        List<AudioSource> sounds = new[] { "SEObject", "DamageSEObject", "BGMObject", "CountDownSEObject", "GaugeSEObject", "CheerSEObject" }
+            .Select(name => Builder.Add<AudioSource>("SoundObjects/" + name)).ToList();
         var sound = scripts.GetComponent<GameSoundManager>();
         Builder.Set(sound, "seObject", sounds[0]);
         Builder.Set(sound, "bgmObject", sounds[2]);
         Builder.Set(sound, "countDownObject", sounds[3]);
         Builder.Set(sound, "gaugeSEObject", sounds[4]);
         Builder.Set(sound, "soundObjectList", sounds);
+        Builder.Set(time, "countDownSE", sounds[3]);
+        Builder.Set(time, "GaugeChargeSE", sounds[4]);
         var cheer = Builder.Add<RandomSoundPlayer>("SoundObjects/CheerSEObject");
         Builder.Set(cheer, "audioSource", sounds[5]);
+        Builder.Set(variables, "randomSoundPlayer", cheer);
+        Builder.Set(variables, "selectSE", sounds[0]);
 
-        // The Ready panel (VariableScripts), the settings panel with the brush buttons and OK (PaintShapeManager).
+        // The Ready panel (VariableScripts); the settings panel with the brush buttons and OK, which a watcher may not press.
         var standBy = Builder.Add<Canvas>("StandByCanvas");
         standBy.enabled = false;
-        Listen("StandByCanvas/ReadyBtn", variables.ClickedOkBtn);
         Builder.Set(variables, "standByCanvas", standBy);
-        Builder.Set(variables, "selectSE", sounds[0]);
-        Builder.Set(variables, "randomSoundPlayer", cheer);
+        Button("StandByCanvas/ReadyBtn", variables.ClickedOkBtn);
         var options = Builder.Add<Canvas>("OptionCanvas");
         options.enabled = false;
+        Builder.Set(time, "optionCanvas", options);
+        Builder.Set(manager, "optionsObject", Builder.Make("OptionCanvas/Options"));
         foreach (var (name, size) in BrushSizes)
         {
-            Builder.Add<Button>("OptionCanvas/BrushBtn_" + name).onClick.AddPersistent<float>(manager.ClickedBrushSizeBtn, size);
+            Builder.Add<Button>("OptionCanvas/Options/BrushBtn_" + name).onClick.AddPersistent<float>(manager.ClickedBrushSizeBtn, size);
         }
-        Listen("OptionCanvas/OKBtn", manager.ClickedSettingOKBtn);
+        Button("OptionCanvas/Options/OKBtn", manager.ClickedSettingOKBtn);
+        foreach (string path in BrushSizes.Select(b => "OptionCanvas/Options/BrushBtn_" + b.name).Append("OptionCanvas/Options/OKBtn").Append("StandByCanvas/ReadyBtn"))
+        {
+            Builder.Set(Builder.Add<ForGallerySetting>(path), "thisBtn", Builder.Make(path).GetComponent<Button>());
+        }
+        Builder.Set(manager, "settingOKText", Hidden(Text("OptionCanvas/SettingOKText", "Waiting for the other player...").gameObject));
+        Builder.Set(manager, "settingOKBackground", Hidden(Builder.Make("OptionCanvas/SettingOKBackground", typeof(Image))));
 
-        // The play screen: mode label, countdown, clock, live scores and sliders, names, colours, brush sizes.
-        Text("Canvas/ModeText", "");
+        // The play screen: mode label, countdown, clock, waiting note, damage flash, live scores, names, colours, brush sizes.
+        Builder.Set(time, "traceLineText", Text("Canvas/ModeText", ""));
         TMP_Text countdown = Text("Canvas/CountdownText", "");
-        Text("Canvas/GameTimeText", "60.0s");
-        Text("Canvas/WaitingText", "Waiting for Player...");
-        Builder.Add<Image>("Canvas/DamageImage").color = new Color(1f, 1f, 1f, 0f);
+        Builder.Set(time, "countdownText", countdown);
         var reflection = Builder.Add<TextReflection>(countdown.gameObject, "Reflection");
         Builder.Set(reflection, "timeScale", 1f);
         Builder.Set(reflection, "thisTransform", reflection.transform);
-        var sliders = scripts.GetComponent<SliderManager>();
+        Builder.Set(time, "textReflection", reflection);
+        Builder.Set(time, "GameTimeText", Text("Canvas/GameTimeText", "60.0s"));
+        Builder.Set(manager, "waitingText", Text("Canvas/WaitingText", "Waiting for Player..."));
+        var damage = Builder.Add<Image>("Canvas/DamageImage");
+        damage.color = new Color(1f, 1f, 1f, 0f);
+        Builder.Set(manager, "damageImage", damage);
         foreach (string p in new[] { "1P", "2P" })
         {
-            Text("Canvas/ColorRatioText_" + p, "0.0P");
-            Text("Canvas/MineText_" + p, "");
-            Text("Canvas/ColorName_" + p, "");
-            Text("Canvas/BrushSizeText_" + p, "");
+            Builder.Set(time, "colorRatioText_" + p, Text("Canvas/ColorRatioText_" + p, "0.0P"));
             Builder.Set(sliders, "SliderObject_" + p, Builder.Add<Slider>("Canvas/Slider_" + p));
-            Builder.Add<Image>("Canvas/RetryImage_" + p);
-            Text("Canvas/ResultSlider_" + p + "/NameText", "");
-            Text("Canvas/ResultSlider_" + p + "/RatioText", "");
-            Builder.Make("Canvas/ResultSlider_" + p, typeof(Slider)).SetActive(false);
-        }
-        Text("Canvas/TotalDistanceText", "");
-        var results = Builder.Add<ResultEffectManager>("ResultEffects");
-        foreach (string result in new[] { "Win", "Lose", "Draw" })
-        {
-            GameObject effect = Builder.Make("ResultEffects/" + result);
-            effect.SetActive(false);
-            Builder.Set(results, result.ToLower() + "Object", effect);
+            Builder.Set(manager, "mineText_" + p, Text("Canvas/MineText_" + p, ""));
+            Builder.Set(manager, "colorName_" + p, Text("Canvas/ColorName_" + p, ""));
+            Builder.Set(manager, "BrushSize_" + p + "_txt", Text("Canvas/BrushSizeText_" + p, ""));
+            Builder.Set(manager, "RetryImage_" + (p == "1P" ? "F" : "S"), Builder.Add<Image>("Canvas/RetryImage_" + p));
+            Builder.Set(time, "resultMineText_" + p, Text("Canvas/ResultSlider_" + p + "/NameText", ""));
+            Builder.Set(time, "resultcolorRatioText_" + p, Text("Canvas/ResultSlider_" + p + "/RatioText", ""));
+            Builder.Set(time, "resultSliderObject_" + p, Hidden(Builder.Make("Canvas/ResultSlider_" + p, typeof(Slider))));
         }
 
-        // The result buttons and the setting-OK note, hidden until wanted.
-        Listen("Canvas/TitleBtn", manager.ClickedTitleBtn);
-        Listen("Canvas/RetryBtn", manager.ClickedRetryBtn);
-        Listen("Canvas/ExitBtn", manager.ClickedExitBtn);
-        Text("OptionCanvas/SettingOKText", "Waiting for the other player...");
-        Builder.Add<Image>("OptionCanvas/SettingOKBackground");
-        foreach (string hidden in new[] { "Canvas/TitleBtn", "Canvas/RetryBtn", "Canvas/ExitBtn", "OptionCanvas/SettingOKText", "OptionCanvas/SettingOKBackground" })
+        // The result: gaze distance, win/lose/draw effects, and the title/retry/exit buttons hidden until then.
+        Builder.Set(time, "totalDistanceText", Text("Canvas/TotalDistanceText", ""));
+        var results = Builder.Add<ResultEffectManager>("ResultEffects");
+        Builder.Set(time, "resultEffectManager", results);
+        foreach (string result in new[] { "Win", "Lose", "Draw" })
         {
-            Builder.Make(hidden).SetActive(false);
+            Builder.Set(results, result.ToLower() + "Object", Hidden(Builder.Make("ResultEffects/" + result)));
+        }
+        foreach (var (name, click) in new (string, UnityAction)[] { ("Title", manager.ClickedTitleBtn), ("Retry", manager.ClickedRetryBtn), ("Exit", manager.ClickedExitBtn) })
+        {
+            GameObject button = Hidden(Button("Canvas/" + name + "Btn", click));
+            Builder.Set(time, name.ToLower() + "Btn", button);
+            Builder.Set(manager, name.ToLower() + "Btn", button);
         }
 
         // The fade panel and the matching note over everything.
-        var fadeCanvas = Builder.Add<Canvas>("FadeCanvas");
-        Builder.Make("FadeCanvas/FadeImage", typeof(Image), typeof(Fade)).GetComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
-        Text("FadeCanvas/MatchingText", "Matching!");
-
-        foreach (string p in new[] { "1P", "2P" })
-        {
-            Builder.Set(time, "colorRatioText_" + p, Find<TMP_Text>("Canvas/ColorRatioText_" + p));
-            Builder.Set(time, "resultMineText_" + p, Find<TMP_Text>("Canvas/ResultSlider_" + p + "/NameText"));
-            Builder.Set(time, "resultcolorRatioText_" + p, Find<TMP_Text>("Canvas/ResultSlider_" + p + "/RatioText"));
-            Builder.Set(time, "resultSliderObject_" + p, Builder.Make("Canvas/ResultSlider_" + p));
-            Builder.Set(manager, "mineText_" + p, Find<TMP_Text>("Canvas/MineText_" + p));
-            Builder.Set(manager, "colorName_" + p, Find<TMP_Text>("Canvas/ColorName_" + p));
-            Builder.Set(manager, "BrushSize_" + p + "_txt", Find<TMP_Text>("Canvas/BrushSizeText_" + p));
-        }
-        Builder.Set(time, "stageNum", 1);
-        Builder.Set(time, "countdownText", countdown);
-        Builder.Set(time, "traceLineText", Find<TMP_Text>("Canvas/ModeText"));
-        Builder.Set(time, "GameTimeText", Find<TMP_Text>("Canvas/GameTimeText"));
-        Builder.Set(time, "totalDistanceText", Find<TMP_Text>("Canvas/TotalDistanceText"));
-        Builder.Set(time, "optionCanvas", options);
-        Builder.Set(time, "fadeCanvas", fadeCanvas);
-        Builder.Set(time, "FadeImage", Find<Image>("FadeCanvas/FadeImage"));
-        Builder.Set(time, "fade", Find<Fade>("FadeCanvas/FadeImage"));
-        Builder.Set(time, "matchingText", Find<TMP_Text>("FadeCanvas/MatchingText"));
-        Builder.Set(time, "countDownSE", sounds[3]);
-        Builder.Set(time, "GaugeChargeSE", sounds[4]);
-        Builder.Set(time, "textReflection", reflection);
-        Builder.Set(time, "resultEffectManager", results);
-        foreach (string button in new[] { "Title", "Exit", "Retry" })
-        {
-            Builder.Set(time, button.ToLower() + "Btn", Builder.Make("Canvas/" + button + "Btn"));
-            Builder.Set(manager, button.ToLower() + "Btn", Builder.Make("Canvas/" + button + "Btn"));
-        }
-        Builder.Set(manager, "waitingText", Find<TMP_Text>("Canvas/WaitingText"));
-        Builder.Set(manager, "RetryImage_F", Find<Image>("Canvas/RetryImage_1P"));
-        Builder.Set(manager, "RetryImage_S", Find<Image>("Canvas/RetryImage_2P"));
-        Builder.Set(manager, "damageImage", Find<Image>("Canvas/DamageImage"));
-        Builder.Set(manager, "variableScript_photonView", scripts.GetComponent<PhotonView>());
-        Builder.Set(manager, "m_photonView", managerView);
-        Builder.Set(manager, "optionsObject", options.gameObject);
-        Builder.Set(manager, "settingOKText", Builder.Make("OptionCanvas/SettingOKText"));
-        Builder.Set(manager, "settingOKBackground", Builder.Make("OptionCanvas/SettingOKBackground"));
+        Builder.Set(time, "fadeCanvas", Builder.Add<Canvas>("FadeCanvas"));
+        GameObject fade = Builder.Make("FadeCanvas/FadeImage", typeof(Image), typeof(Fade));
+        fade.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
+        Builder.Set(time, "FadeImage", fade.GetComponent<Image>());
+        Builder.Set(time, "fade", fade.GetComponent<Fade>());
+        Builder.Set(time, "matchingText", Text("FadeCanvas/MatchingText", "Matching!"));
     }
 
     static TMP_Text Text(string path, string text)
@@ -196,14 +174,19 @@ public static class ModeScenes
         return shown;
     }
 
-    static T Find<T>(string path) where T : Component => Builder.Make(path).GetComponent<T>();
-
-    static void Listen(string path, UnityEngine.Events.UnityAction action)
+    static GameObject Hidden(GameObject go)
     {
-        Builder.Add<Button>(path).onClick.AddPersistent(action);
+        go.SetActive(false);
+        return go;
     }
 
-    static void Fill(Texture2D image, int x0, int x1, int y0, int y1, Color color)
+    static GameObject Button(string path, UnityAction click)
+    {
+        Builder.Add<Button>(path).onClick.AddPersistent(click);
+        return Builder.Make(path);
+    }
+
+    static void Paint(Texture2D image, int x0, int x1, int y0, int y1, Color color)
     {
         for (int x = x0; x < x1; x++)
         {

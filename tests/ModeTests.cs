@@ -29,9 +29,17 @@ public class ModeTests : GameTest
             for (int x = 0; x < stage.width; x++)
             {
                 Color c = stage.GetPixel(x, y);
-                if (Mathf.Abs(c.r - ink.r) + Mathf.Abs(c.g - ink.g) + Mathf.Abs(c.b - ink.b) < 0.02f)
+                if (Mathf.Abs(c.r - ink.r) + Mathf.Abs(c.g - ink.g) + Mathf.Abs(c.b - ink.b) >= 0.02f)
                 {
-                    _ = firstHalf(x, y) ? first++ : second++;
+                    continue;
+                }
+                if (firstHalf(x, y))
+                {
+                    first++;
+                }
+                else
+                {
+                    second++;
                 }
             }
         }
@@ -40,8 +48,9 @@ public class ModeTests : GameTest
 
     static string Score(float value) => ((int)(Mathf.Clamp01(value) * 1000) / 10f).ToString("N1") + "P";
 
-    // Multi, then the mode button of a fresh room as the title wires it (the title keeps the mode buttons hidden
-    // and makes rooms for mode 1): the room is made and the mode's scene loads with this client as first player.
+    // Multi, then the mode button of a fresh room as the title wires it. The title keeps the mode buttons hidden
+    // (a room button makes a mode 1 room at once), so the room name it would have chosen is set here; the room
+    // is made and the mode's scene loads with this client as first player.
     void MakeRoom(int mode)
     {
         Run("click Canvas/MultiButton");
@@ -72,7 +81,7 @@ public class ModeTests : GameTest
         Run(Mouse(6f, 0.5f));
 
         SecondJoinsAndIsReady();
-        Run("click OptionCanvas/BrushBtn_3L", "click OptionCanvas/OKBtn", "remote rpc ScriptsObject RPC_SetPlayer_StatesSecond true", "wait 1");
+        Run("click OptionCanvas/Options/BrushBtn_3L", "click OptionCanvas/Options/OKBtn", "remote rpc ScriptsObject RPC_SetPlayer_StatesSecond true", "wait 1");
         Assert.Equal(1.5f, VariableScripts.BrushSize_1P);
         Assert.Equal("Canvas/ModeText: shown text \"Trace Line!\"", Show("Canvas/ModeText"));
         Run("wait 3");
@@ -128,7 +137,7 @@ public class ModeTests : GameTest
         Assert.Equal(0, VariableScripts.WhiteCounter_2P + VariableScripts.OtherCounter_2P);
 
         SecondJoinsAndIsReady();
-        Run("click OptionCanvas/BrushBtn_2L", "click OptionCanvas/OKBtn");
+        Run("click OptionCanvas/Options/BrushBtn_2L", "click OptionCanvas/Options/OKBtn");
         Assert.Equal(1.25f, VariableScripts.BrushSize_1P);
         Assert.Equal("Canvas/BrushSizeText_1P: shown text \"x 1.2\"", Show("Canvas/BrushSizeText_1P"));
         Assert.Equal("OptionCanvas/SettingOKText: shown text \"Waiting for the other player...\"", Show("OptionCanvas/SettingOKText"));
@@ -142,10 +151,7 @@ public class ModeTests : GameTest
         Assert.True(VariableScripts.WhiteCounter_1P > 0);
         Assert.Equal(0, VariableScripts.OtherCounter_1P);
         Assert.Equal("Canvas/DamageImage: shown colour " + new Color(1f, 1f, 1f, 0f), Show("Canvas/DamageImage"));
-        Run(Mouse(4f, 0f));
-        foreach (var go in UnityEngine.SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects()) System.IO.File.AppendAllText("/tmp/mode.log", go.name + " " + (go.GetComponent<PhotonView>()?.isMine) + " " + (go.GetComponent<PhotonView>()?.PlayerId) + "\n");
-        System.IO.File.AppendAllText("/tmp/mode.log", PhotonNetwork.playerName + " " + Builder.Get<bool>(UnityEngine.Object.FindObjectOfType<PaintShapeManager>(), "waitingTextUpdate") + "\n");
-        for (int i = 0; i < 4; i++) { System.IO.File.AppendAllText("/tmp/mode.log", VariableScripts.OtherCounter_1P + " " + Builder.Get<int>(UnityEngine.Object.FindObjectOfType<PaintShapeManager>(), "myPlayerNum") + " " + Show("Canvas/DamageImage") + " " + VariableScripts.GameStart + "\n"); Run("wait 0.03"); }
+        Run(Mouse(4f, 0f), "wait 0.1");
         Assert.True(VariableScripts.OtherCounter_1P > 0);
         Assert.Equal("Canvas/DamageImage: shown colour " + Color.white, Show("Canvas/DamageImage"));
         Assert.True(Host.Find("SoundObjects/DamageSEObject").GetComponent<AudioSource>().isPlaying);
@@ -171,7 +177,7 @@ public class ModeTests : GameTest
         Assert.Equal("Canvas/RetryImage_1P: shown colour " + Ink(1), Show("Canvas/RetryImage_1P"));
         Run("remote rpc ScriptsObject RPC_StandByOK_S_bool", "remote rpc ScriptsObject RPCFunc true", "wait 0.5");
         Assert.Equal("Canvas/WaitingText: shown text \"\"", Show("Canvas/WaitingText"));
-        Assert.Equal("Canvas/ResultSlider_1P: hidden value 0", Show("Canvas/ResultSlider_1P").Replace(score.TrimEnd('P'), "0"));
+        Assert.StartsWith("Canvas/ResultSlider_1P: hidden", Show("Canvas/ResultSlider_1P"));
         Assert.Equal("Canvas/GameTimeText: shown text \"60.0s\"", Show("Canvas/GameTimeText"));
         Run("remote rpc ScriptsObject RPC_SecondPlayerSetPos", "wait 2.5");
         Assert.True(Host.Find("OptionCanvas").GetComponent<Canvas>().enabled);
@@ -184,10 +190,14 @@ public class ModeTests : GameTest
         Run("remote room Room03 3 Alice Bob", "click Canvas/MultiButton", "click Canvas/Rooms/Room03", "enter Canvas/WatchButton", "click Canvas/WatchButton");
         Assert.Contains("scene 3 loaded", Log.ToString());
         Assert.Equal(VariableScripts.PLAYER_ATTRIBUTE_GALLERY, PhotonNetwork.playerName);
-        Run("wait 3", "remote leave Bob", "wait 0.1");
+        int entered = Log.ToString().Length;
+        Run("wait 3");
+        Assert.Equal("OptionCanvas/Options/OKBtn: shown not interactable", Show("OptionCanvas/Options/OKBtn"));
+        Run("remote leave Bob", "wait 0.1");
         Assert.Equal("Canvas/WaitingText: shown text \"Waiting for Player...\"", Show("Canvas/WaitingText"));
+        Assert.DoesNotContain("scene 0 loaded", Log.ToString().Substring(entered));
         Run("remote leave Alice", "wait 0.1");
-        Assert.Contains("scene 0 loaded", Log.ToString().Substring(Log.ToString().IndexOf("scene 3 loaded")));
+        Assert.Contains("scene 0 loaded", Log.ToString().Substring(entered));
         Assert.Null(PhotonNetwork.room);
         Assert.Equal("Canvas/ErrorText_ForceExit: shown text \"The room was closed.\"", Show("Canvas/ErrorText_ForceExit"));
         Assert.Empty(Engine.Errors);

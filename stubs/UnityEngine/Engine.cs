@@ -72,7 +72,7 @@ namespace UnityEngine
         }
 
         // Builds objects as a scene file would hold them: Awake and OnEnable run once the build is done.
-        public static void Build(Action build)
+        internal static void Build(Action build)
         {
             building++;
             try

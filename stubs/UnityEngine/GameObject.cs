@@ -121,10 +121,6 @@ namespace UnityEngine
             return !fromRoot || t == null;
         }
 
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Engine.LiveObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
     }

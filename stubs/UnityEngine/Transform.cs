@@ -43,12 +43,6 @@ namespace UnityEngine
             set => localEulerAngles = value.eulerAngles;
         }
 
-        public Quaternion localRotation
-        {
-            get => rotation;
-            set => rotation = value;
-        }
-
         static Vector3 Unscale(Vector3 v, Vector3 s) => new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 
         public void SetParent(Transform newParent)
