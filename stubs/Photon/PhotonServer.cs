@@ -92,12 +92,6 @@ public static class PhotonServer
         return joined;
     }
 
-    // The first other player of this nickname in this client's room leaves.
-    public static void Leave(string nickName)
-    {
-        Leave(Remote(nickName));
-    }
-
     // The player leaves its room; when it was the master, the next player becomes master first.
     public static void Leave(PhotonPlayer player)
     {
@@ -126,20 +120,6 @@ public static class PhotonServer
             else if (PhotonNetwork.insideLobby)
             {
                 Engine.Broadcast("OnReceivedRoomListUpdate");
-            }
-        });
-    }
-
-    // An RPC from another player (null: the first other player in the room) to a view of this client.
-    public static void Rpc(PhotonView view, string method, PhotonPlayer sender, params object[] args)
-    {
-        Room target = PhotonNetwork.room;
-        sender ??= Remote(null);
-        PhotonNetwork.Deliver(() =>
-        {
-            if (PhotonNetwork.room == target)
-            {
-                PhotonNetwork.Execute(view, method, sender, args);
             }
         });
     }

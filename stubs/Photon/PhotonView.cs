@@ -6,7 +6,6 @@ namespace Photon
 {
     public class MonoBehaviour : UnityEngine.MonoBehaviour
     {
-        public PhotonView photonView => GetComponent<PhotonView>();
     }
 }
 
@@ -20,10 +19,7 @@ public enum PhotonTargets
     All,
     Others,
     MasterClient,
-    AllBuffered,
-    OthersBuffered,
-    AllViaServer,
-    AllBufferedViaServer
+    OthersBuffered
 }
 
 public struct PhotonMessageInfo
@@ -50,7 +46,6 @@ public class PhotonStream
     }
 
     public bool isWriting { get; }
-    public bool isReading => !isWriting;
 
     public void SendNext(object obj)
     {
@@ -71,7 +66,6 @@ public class PhotonView : UnityEngine.MonoBehaviour
     // This project's own addition: the player number the view stands for (1 = first player, 2 = second).
     public int PlayerId { get; set; }
 
-    public bool isSceneView => ownerId == 0;
     public new PhotonPlayer owner => PhotonNetwork.room?.players.Find(p => p.ID == ownerId);
     public bool isMine => PhotonNetwork.room != null && (ownerId == PhotonNetwork.player.ID || owner == null && PhotonNetwork.isMasterClient);
 

@@ -20,15 +20,8 @@ namespace TMPro
         public enum ContentType
         {
             Standard,
-            Autocorrected,
-            IntegerNumber,
-            DecimalNumber,
-            Alphanumeric,
-            Name,
-            EmailAddress,
             Password,
-            Pin,
-            Custom
+            Pin
         }
 
         string value = "";

@@ -28,16 +28,6 @@ namespace UnityEngine.Events
             runtime.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            runtime.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            runtime.Clear();
-        }
-
         public void Invoke()
         {
             foreach (Call c in persistent.ToList())
@@ -99,15 +89,7 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        float fill = 1f;
-
         public Sprite sprite;
-
-        public float fillAmount
-        {
-            get => fill;
-            set => fill = Mathf.Clamp01(value);
-        }
     }
 
     public class Text : Graphic

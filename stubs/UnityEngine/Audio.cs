@@ -16,7 +16,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool mute;
         public bool loop;
 
         bool playing;
@@ -28,11 +27,6 @@ namespace UnityEngine
         {
             playing = true;
             endsAt = clip != null && clip.length > 0 ? Time.time + clip.length : float.PositiveInfinity;
-        }
-
-        public void Stop()
-        {
-            playing = false;
         }
 
         public void PlayOneShot(AudioClip clip)

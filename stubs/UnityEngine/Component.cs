@@ -25,7 +25,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => owner.GetComponent<T>();
         public T[] GetComponents<T>() => owner.GetComponents<T>();
-        public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
         public bool CompareTag(string t) => owner.tag == t;
     }
 
@@ -60,11 +59,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName) =>
             Engine.StartCoroutine(this, (IEnumerator)Engine.Call(this, methodName, new object[0]));
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Engine.StopCoroutines(this, routine);
-        }
 
         public void StopAllCoroutines()
         {

@@ -37,7 +37,6 @@ namespace UnityEngine
     // Everything here completes at once; a coroutine that yields one goes on in the next frame.
     public class AsyncOperation : YieldInstruction
     {
-        public bool isDone => true;
     }
 
     public abstract class CustomYieldInstruction

@@ -6,8 +6,6 @@ namespace UnityEngine
 {
     public enum LogType
     {
-        Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
         Exception = 4
@@ -80,16 +78,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             unityLogger.Log(LogType.Log, message);
-        }
-
-        public static void LogWarning(object message)
-        {
-            unityLogger.Log(LogType.Warning, message);
-        }
-
-        public static void LogError(object message)
-        {
-            unityLogger.Log(LogType.Error, message);
         }
     }
 }

@@ -32,7 +32,6 @@ namespace UnityEngine
         public static bool QuitRequested { get; private set; }
         public static IEnumerable<GameObject> Objects => LiveObjects();
         internal static int ActiveScene { get; private set; }
-        internal static string SceneName(int index) => scenes.TryGetValue(index, out var s) ? s.name : "";
 
         public static void Reset()
         {

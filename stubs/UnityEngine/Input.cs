@@ -63,7 +63,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
         public static bool GetKeyDown(string name) => pressed.Contains(KeyFromName(name));
         public static bool GetKeyUp(KeyCode key) => released.Contains(key);
-        public static bool GetMouseButton(int button) => buttons[button];
         public static bool GetMouseButtonDown(int button) => buttonsDown[button];
         public static bool GetMouseButtonUp(int button) => buttonsUp[button];
         public static bool GetButtonDown(string buttonName) => buttonName == "Fire1" && buttonsDown[0];

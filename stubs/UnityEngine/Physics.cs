@@ -30,8 +30,6 @@ namespace UnityEngine
         public float distance;
         public Collider collider;
         public Vector2 textureCoord;
-
-        public Transform transform => collider == null ? null : collider.transform;
     }
 
     public struct ContactPoint
@@ -45,7 +43,6 @@ namespace UnityEngine
         public ContactPoint[] contacts;
 
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public struct Bounds

@@ -5,14 +5,12 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode
     {
-        Single,
-        Additive
+        Single
     }
 
     public struct Scene
     {
         public int buildIndex { get; internal set; }
-        public string name => Engine.SceneName(buildIndex);
         public GameObject[] GetRootGameObjects() => Engine.Roots(buildIndex);
     }
 

@@ -12,8 +12,7 @@ namespace UnityEngine
     public enum FilterMode
     {
         Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
+        Bilinear = 1
     }
 
     public class Texture : Object
@@ -119,8 +118,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material shown;
-
-        public bool enabled = true;
 
         public Material material
         {
