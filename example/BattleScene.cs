@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public static class BattleScene
 {
     // The option panel's brush sizes, as BrushSizeOptionBtn and ScratchCanvasStatus know them.
-    static readonly (string name, float size)[] BrushSizes = { ("S", 0.5f), ("M", 0.75f), ("L", 1f), ("2L", 1.25f), ("3L", 1.5f) };
+    internal static readonly (string name, float size)[] BrushSizes = { ("S", 0.5f), ("M", 0.75f), ("L", 1f), ("2L", 1.25f), ("3L", 1.5f) };
 
     public static void Build()
     {
@@ -95,18 +95,18 @@ public static class BattleScene
         Builder.Set(clock, "optionCanvas", options);
         Builder.Set(clock, "optionObj", panel);
         Builder.Set(clock, "OKBtn", ok);
-        Text("OptionCanvas/SettingOKText", "Waiting for the other player...").gameObject.SetActive(false);
+        Builder.Text("OptionCanvas/SettingOKText", "Waiting for the other player...").gameObject.SetActive(false);
         Builder.Make("OptionCanvas/SettingOKBackground", typeof(Image)).SetActive(false);
 
         // The play screen: waiting note, countdown, clock, shares, names, colours, brush sizes, ink gauges, win lamps.
-        Text("Canvas/WaitingText", "Waiting for Player...");
-        Text("Canvas/WatchingText", "Watching").gameObject.SetActive(false);
-        TMP_Text countdown = Text("Canvas/CountdownText", "");
-        Text("Canvas/PaintTheAreaText", "");
-        Text("Canvas/RoundText", "");
-        Text("Canvas/RoundAllTimeText", "Round 1");
-        Text("Canvas/GameTimeText", "60.0s");
-        Text("Canvas/TotalDistanceText", "");
+        Builder.Text("Canvas/WaitingText", "Waiting for Player...");
+        Builder.Text("Canvas/WatchingText", "Watching").gameObject.SetActive(false);
+        TMP_Text countdown = Builder.Text("Canvas/CountdownText", "");
+        Builder.Text("Canvas/PaintTheAreaText", "");
+        Builder.Text("Canvas/RoundText", "");
+        Builder.Text("Canvas/RoundAllTimeText", "Round 1");
+        Builder.Text("Canvas/GameTimeText", "60.0s");
+        Builder.Text("Canvas/TotalDistanceText", "");
         Builder.Add<Image>("Canvas/InkSupplyRemindImage").color = new Color(1f, 1f, 1f, 0f);
         var reflection = Builder.Add<TextReflection>(countdown.gameObject, "Reflection");
         Builder.Set(reflection, "timeScale", 1f);
@@ -116,17 +116,17 @@ public static class BattleScene
         var cheerButtons = new List<GameObject>();
         foreach (var (p, n) in new[] { ("1P", 1), ("2P", 2) })
         {
-            Text("Canvas/ColorRatioText_" + p, "0.0%");
-            Builder.Set(manager, "mineText_" + p, Text("Canvas/MineText_" + p, ""));
-            Builder.Set(manager, "colorName_" + p, Text("Canvas/ColorName_" + p, ""));
-            Builder.Set(manager, "BrushSize_" + p + "_txt", Text("Canvas/BrushSizeText_" + p, ""));
+            Builder.Text("Canvas/ColorRatioText_" + p, "0.0%");
+            Builder.Set(manager, "mineText_" + p, Builder.Text("Canvas/MineText_" + p, ""));
+            Builder.Set(manager, "colorName_" + p, Builder.Text("Canvas/ColorName_" + p, ""));
+            Builder.Set(manager, "BrushSize_" + p + "_txt", Builder.Text("Canvas/BrushSizeText_" + p, ""));
             Slider share = Builder.Add<Slider>("Canvas/Slider_" + p);
             Builder.Set(sliders, "SliderObject_" + p, share);
             Builder.Set(time, "SliderObject_" + p, share);
             colourImages[n - 1].Add(Builder.Add<Image>("Canvas/PlayerColor_" + p));
             Builder.Set(manager, "RetryImage_" + (n == 1 ? "F" : "S"), Builder.Add<Image>("Canvas/RetryImage_" + p));
-            Builder.Set(time, "resultMineText_" + p, Text("Canvas/ResultSlider_" + p + "/NameText", ""));
-            Builder.Set(time, "resultcolorRatioText_" + p, Text("Canvas/ResultSlider_" + p + "/RatioText", ""));
+            Builder.Set(time, "resultMineText_" + p, Builder.Text("Canvas/ResultSlider_" + p + "/NameText", ""));
+            Builder.Set(time, "resultcolorRatioText_" + p, Builder.Text("Canvas/ResultSlider_" + p + "/RatioText", ""));
             GameObject result = Builder.Make("Canvas/ResultSlider_" + p, typeof(Slider));
             result.SetActive(false);
             Builder.Set(time, "resultSliderObject_" + p, result);
@@ -140,7 +140,7 @@ public static class BattleScene
             colourImages[n - 1].Add(Builder.Add<Image>("Canvas/CheerBtn_" + p + "/TopImage"));
             cheer.SetActive(false);
             cheerButtons.Add(cheer);
-            Text("Canvas/CheerCount_" + p, "0");
+            Builder.Text("Canvas/CheerCount_" + p, "0");
             InkGauge(p, n);
             VoiceButton(voice, p, n);
         }
@@ -178,7 +178,7 @@ public static class BattleScene
         Builder.Set(time, "totalDistanceText", Find<TMP_Text>("Canvas/TotalDistanceText"));
         Builder.Set(time, "colorRatioText_1P", Find<TMP_Text>("Canvas/ColorRatioText_1P"));
         Builder.Set(time, "colorRatioText_2P", Find<TMP_Text>("Canvas/ColorRatioText_2P"));
-        Builder.Set(time, "matchingText", Text("FadeCanvas/MatchingText", "Matching!"));
+        Builder.Set(time, "matchingText", Builder.Text("FadeCanvas/MatchingText", "Matching!"));
         Builder.Set(time, "optionCanvas", options);
         Builder.Set(time, "fade", fade.GetComponent<Fade>());
         Builder.Set(time, "sliderManager", sliders);
@@ -227,7 +227,7 @@ public static class BattleScene
         var debugCanvas = Builder.Add<Canvas>("DebugCanvas");
         debugCanvas.enabled = false;
         Builder.Set(debug, "debugCanvas", debugCanvas);
-        Builder.Set(debug, "debugText", Text("DebugCanvas/DebugText", ""));
+        Builder.Set(debug, "debugText", Builder.Text("DebugCanvas/DebugText", ""));
         Builder.Set(debug, "voiceChatManager", scripts.GetComponent<VoiceChatManager>());
         Builder.Set(debug, "BGM", sounds[1]);
 
@@ -249,7 +249,7 @@ public static class BattleScene
         slider.maxValue = 100f;
         Builder.Set(gauge, "thisSlider", slider);
         Builder.Set(gauge, "thisGaugeImage", Builder.Add<Image>(path + "/Gauge"));
-        Builder.Set(gauge, "thisText", Text(path + "/Text", ""));
+        Builder.Set(gauge, "thisText", Builder.Text(path + "/Text", ""));
         Builder.Set(gauge, "infinityImage", Builder.Add<Image>(path + "/Infinity"));
         Builder.Set(gauge, "playerID", id);
     }
@@ -261,7 +261,7 @@ public static class BattleScene
         Builder.Set(voice, "voiceChatBtn_" + p, Find<Image>("Canvas/VoiceChatBtn_" + p));
         Builder.Set(voice, "voiceChatBtn_" + p + "_OptionCanvs", Builder.Add<Image>("OptionCanvas/Options/VoiceChatImage_" + p));
         Builder.Set(voice, "voicechatYourImage_" + p, Builder.Add<Image>("Canvas/VoiceChatBtn_" + p + "/SpeakerImage"));
-        Builder.Set(voice, "mineText_" + p, Text("Canvas/VoiceChatBtn_" + p + "/MineText", ""));
+        Builder.Set(voice, "mineText_" + p, Builder.Text("Canvas/VoiceChatBtn_" + p + "/MineText", ""));
     }
 
     static GameObject CheerParticle(string p)
@@ -269,13 +269,6 @@ public static class BattleScene
         GameObject particle = Engine.Prefab("CheerParticle_" + p);
         particle.AddComponent<ParticleSystem>().loop = false;
         return particle;
-    }
-
-    static TMP_Text Text(string path, string text)
-    {
-        var shown = Builder.Add<TextMeshProUGUI>(path);
-        shown.text = text;
-        return shown;
     }
 
     static T Find<T>(string path) where T : Component => Builder.Make(path).GetComponent<T>();

@@ -12,7 +12,6 @@ using UnityEngine.UI;
 public static class ModeScenes
 {
     // The brush sizes of the option buttons (ScratchCanvasStatus's "S" to "3L"; the score's debuff goes by them).
-    static readonly (string name, float size)[] BrushSizes = { ("S", 0.5f), ("M", 0.75f), ("L", 1f), ("2L", 1.25f), ("3L", 1.5f) };
 
     // The stage image lies turned a quarter (yaw 90): u runs to -z, v to +x, so its upper rows (1P's half for
     // the line painter) are on the right, where 1P starts, and its lower rows (2P's half) on the left. Black line
@@ -105,55 +104,55 @@ public static class ModeScenes
         options.enabled = false;
         Builder.Set(time, "optionCanvas", options);
         Builder.Set(manager, "optionsObject", Builder.Make("OptionCanvas/Options"));
-        foreach (var (name, size) in BrushSizes)
+        foreach (var (name, size) in BattleScene.BrushSizes)
         {
             Builder.Add<Button>("OptionCanvas/Options/BrushBtn_" + name).onClick.AddPersistent<float>(manager.ClickedBrushSizeBtn, size);
         }
         Button("OptionCanvas/Options/OKBtn", manager.ClickedSettingOKBtn);
-        foreach (string path in BrushSizes.Select(b => "OptionCanvas/Options/BrushBtn_" + b.name).Append("OptionCanvas/Options/OKBtn").Append("StandByCanvas/ReadyBtn"))
+        foreach (string path in BattleScene.BrushSizes.Select(b => "OptionCanvas/Options/BrushBtn_" + b.name).Append("OptionCanvas/Options/OKBtn").Append("StandByCanvas/ReadyBtn"))
         {
             Builder.Set(Builder.Add<ForGallerySetting>(path), "thisBtn", Builder.Make(path).GetComponent<Button>());
         }
-        Builder.Set(manager, "settingOKText", Hidden(Text("OptionCanvas/SettingOKText", "Waiting for the other player...").gameObject));
-        Builder.Set(manager, "settingOKBackground", Hidden(Builder.Make("OptionCanvas/SettingOKBackground", typeof(Image))));
+        Builder.Set(manager, "settingOKText", Builder.Hidden(Builder.Text("OptionCanvas/SettingOKText", "Waiting for the other player...").gameObject));
+        Builder.Set(manager, "settingOKBackground", Builder.Hidden(Builder.Make("OptionCanvas/SettingOKBackground", typeof(Image))));
 
         // The play screen: mode label, countdown, clock, waiting note, damage flash, live scores, names, colours, brush sizes.
-        Builder.Set(time, "traceLineText", Text("Canvas/ModeText", ""));
-        TMP_Text countdown = Text("Canvas/CountdownText", "");
+        Builder.Set(time, "traceLineText", Builder.Text("Canvas/ModeText", ""));
+        TMP_Text countdown = Builder.Text("Canvas/CountdownText", "");
         Builder.Set(time, "countdownText", countdown);
         var reflection = Builder.Add<TextReflection>(countdown.gameObject, "Reflection");
         Builder.Set(reflection, "timeScale", 1f);
         Builder.Set(reflection, "thisTransform", reflection.transform);
         Builder.Set(time, "textReflection", reflection);
-        Builder.Set(time, "GameTimeText", Text("Canvas/GameTimeText", "60.0s"));
-        Builder.Set(manager, "waitingText", Text("Canvas/WaitingText", "Waiting for Player..."));
+        Builder.Set(time, "GameTimeText", Builder.Text("Canvas/GameTimeText", "60.0s"));
+        Builder.Set(manager, "waitingText", Builder.Text("Canvas/WaitingText", "Waiting for Player..."));
         var damage = Builder.Add<Image>("Canvas/DamageImage");
         damage.color = new Color(1f, 1f, 1f, 0f);
         Builder.Set(manager, "damageImage", damage);
         foreach (string p in new[] { "1P", "2P" })
         {
-            Builder.Set(time, "colorRatioText_" + p, Text("Canvas/ColorRatioText_" + p, "0.0P"));
+            Builder.Set(time, "colorRatioText_" + p, Builder.Text("Canvas/ColorRatioText_" + p, "0.0P"));
             Builder.Set(sliders, "SliderObject_" + p, Builder.Add<Slider>("Canvas/Slider_" + p));
-            Builder.Set(manager, "mineText_" + p, Text("Canvas/MineText_" + p, ""));
-            Builder.Set(manager, "colorName_" + p, Text("Canvas/ColorName_" + p, ""));
-            Builder.Set(manager, "BrushSize_" + p + "_txt", Text("Canvas/BrushSizeText_" + p, ""));
+            Builder.Set(manager, "mineText_" + p, Builder.Text("Canvas/MineText_" + p, ""));
+            Builder.Set(manager, "colorName_" + p, Builder.Text("Canvas/ColorName_" + p, ""));
+            Builder.Set(manager, "BrushSize_" + p + "_txt", Builder.Text("Canvas/BrushSizeText_" + p, ""));
             Builder.Set(manager, "RetryImage_" + (p == "1P" ? "F" : "S"), Builder.Add<Image>("Canvas/RetryImage_" + p));
-            Builder.Set(time, "resultMineText_" + p, Text("Canvas/ResultSlider_" + p + "/NameText", ""));
-            Builder.Set(time, "resultcolorRatioText_" + p, Text("Canvas/ResultSlider_" + p + "/RatioText", ""));
-            Builder.Set(time, "resultSliderObject_" + p, Hidden(Builder.Make("Canvas/ResultSlider_" + p, typeof(Slider))));
+            Builder.Set(time, "resultMineText_" + p, Builder.Text("Canvas/ResultSlider_" + p + "/NameText", ""));
+            Builder.Set(time, "resultcolorRatioText_" + p, Builder.Text("Canvas/ResultSlider_" + p + "/RatioText", ""));
+            Builder.Set(time, "resultSliderObject_" + p, Builder.Hidden(Builder.Make("Canvas/ResultSlider_" + p, typeof(Slider))));
         }
 
         // The result: gaze distance, win/lose/draw effects, and the title/retry/exit buttons hidden until then.
-        Builder.Set(time, "totalDistanceText", Text("Canvas/TotalDistanceText", ""));
+        Builder.Set(time, "totalDistanceText", Builder.Text("Canvas/TotalDistanceText", ""));
         var results = Builder.Add<ResultEffectManager>("ResultEffects");
         Builder.Set(time, "resultEffectManager", results);
         foreach (string result in new[] { "Win", "Lose", "Draw" })
         {
-            Builder.Set(results, result.ToLower() + "Object", Hidden(Builder.Make("ResultEffects/" + result)));
+            Builder.Set(results, result.ToLower() + "Object", Builder.Hidden(Builder.Make("ResultEffects/" + result)));
         }
         foreach (var (name, click) in new (string, UnityAction)[] { ("Title", manager.ClickedTitleBtn), ("Retry", manager.ClickedRetryBtn), ("Exit", manager.ClickedExitBtn) })
         {
-            GameObject button = Hidden(Button("Canvas/" + name + "Btn", click));
+            GameObject button = Builder.Hidden(Button("Canvas/" + name + "Btn", click));
             Builder.Set(time, name.ToLower() + "Btn", button);
             Builder.Set(manager, name.ToLower() + "Btn", button);
         }
@@ -164,20 +163,7 @@ public static class ModeScenes
         fade.GetComponent<Image>().color = new Color(0f, 0f, 0f, 0f);
         Builder.Set(time, "FadeImage", fade.GetComponent<Image>());
         Builder.Set(time, "fade", fade.GetComponent<Fade>());
-        Builder.Set(time, "matchingText", Text("FadeCanvas/MatchingText", "Matching!"));
-    }
-
-    static TMP_Text Text(string path, string text)
-    {
-        var shown = Builder.Add<TextMeshProUGUI>(path);
-        shown.text = text;
-        return shown;
-    }
-
-    static GameObject Hidden(GameObject go)
-    {
-        go.SetActive(false);
-        return go;
+        Builder.Set(time, "matchingText", Builder.Text("FadeCanvas/MatchingText", "Matching!"));
     }
 
     static GameObject Button(string path, UnityAction click)

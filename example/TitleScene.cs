@@ -24,9 +24,9 @@ public static class TitleScene
 
         // Title: version, guide, Multi/Solo, eye-mouse and input mode buttons.
         B.Make("Canvas", typeof(Canvas));
-        B.Set(title, "versionText", Text("Canvas/VersionText", ""));
-        B.Set(title, "loginPlayerNumText", Text("Canvas/LoginPlayerNumText", ""));
-        B.Set(B.Add<FlashingText>("Canvas/GuideText"), "this_text", Text("Canvas/GuideText", "Look at a button to choose it"));
+        B.Set(title, "versionText", B.Text("Canvas/VersionText", ""));
+        B.Set(title, "loginPlayerNumText", B.Text("Canvas/LoginPlayerNumText", ""));
+        B.Set(B.Add<FlashingText>("Canvas/GuideText"), "this_text", B.Text("Canvas/GuideText", "Look at a button to choose it"));
         B.Set(title, "multiBtn", Button("Canvas/MultiButton", title.ClickedMultiBtn));
         B.Set(title, "soloBtn", Button("Canvas/SoloButton", title.ClickedSoloBtn));
         Button("Canvas/GazeButton", B.Add<GazeBtnManager>("Canvas/GazeButton").ClickedGazeBtn);
@@ -44,9 +44,9 @@ public static class TitleScene
         Button<bool>("Canvas/NameButton", keyboard.SetActive, true).GetComponent<Button>().onClick.AddPersistent<bool>(on => settings.enabled = on, true);
         B.Make("Canvas/KeyBoardBackground/HoppinArrow", typeof(Image), typeof(HoppinArrow));
         var names = scripts.GetComponent<PlayerNameManager>();
-        B.Set(names, "playerNameText", Text("Canvas/PlayerNameText", ""));
-        B.Set(names, "InputNameText", Text("Canvas/KeyBoardBackground/InputNameText", ""));
-        B.Set(names, "KeyBoradPanel", Hidden(keyboard));
+        B.Set(names, "playerNameText", B.Text("Canvas/PlayerNameText", ""));
+        B.Set(names, "InputNameText", B.Text("Canvas/KeyBoardBackground/InputNameText", ""));
+        B.Set(names, "KeyBoradPanel", B.Hidden(keyboard));
         var pads = scripts.GetComponent<CreateWordPad>();
         B.Set(pads, "wordPadParent", B.Make("Canvas/KeyBoardBackground/WordPadParent"));
         GameObject word = Pad<WordPanelController>("WordPad", pad => pad.Clicked);
@@ -71,7 +71,7 @@ public static class TitleScene
         }
         B.Set(title, "roomBtnObjects", rooms);
         B.Make("Canvas/RoomListTab/LoadingImage", typeof(Image), typeof(GifAnimation));
-        B.Set(title, "roomBtnTabObjects", new[] { Hidden(B.Make("Canvas/RoomListTab", typeof(Image))) });
+        B.Set(title, "roomBtnTabObjects", new[] { B.Hidden(B.Make("Canvas/RoomListTab", typeof(Image))) });
         B.Set(title, "modeBtnObjects", new[] { 1, 2, 3 }.Select(i => Button<int>("Canvas/ModeBtn" + i, title.ClickedModeBtn, i, false)).ToArray());
         GameObject join = Button("Canvas/JoinButton", title.ClickedJoinRoomBtn, false);
         GameObject watch = Button("Canvas/WatchButton", title.ClickedWatchedRoomBtn, false);
@@ -84,19 +84,19 @@ public static class TitleScene
             Button("Canvas/Cheer2PButton", title.ClickedCheer2PBtn, false),
             Button("Canvas/NeutralButton", title.ClickedNeutralBtn, false)
         });
-        B.Set(title, "cheerPlsyerNameText", new[] { Text("Canvas/Cheer1PButton/NameText", ""), Text("Canvas/Cheer2PButton/NameText", "") });
+        B.Set(title, "cheerPlsyerNameText", new[] { B.Text("Canvas/Cheer1PButton/NameText", ""), B.Text("Canvas/Cheer2PButton/NameText", "") });
         B.Set(title, "backBtn", Button("Canvas/BackButton", title.ClickedModeBackBtn, false));
         B.Set(title, "roomBackBtn", Button("Canvas/RoomBackButton", title.ClickedRoomBackBtn, false));
         B.Set(title, "cheerBackBtn", Button("Canvas/CheerBackButton", title.ClickedCheerBackBtn, false));
-        B.Set(title, "BlurImage_obj", Hidden(B.Make("Canvas/BlurImage", typeof(Image))));
-        B.Set(title, "RePaintExplainObj", Hidden(Text("Canvas/RePaintExplain", "Rooms 04-06: paint over, limited ink, cubes bump").gameObject));
+        B.Set(title, "BlurImage_obj", B.Hidden(B.Make("Canvas/BlurImage", typeof(Image))));
+        B.Set(title, "RePaintExplainObj", B.Hidden(B.Text("Canvas/RePaintExplain", "Rooms 04-06: paint over, limited ink, cubes bump").gameObject));
         B.Set(title, "ErrorText_RoomCreated", Error("RoomCreated", "This room has already been made."));
         B.Set(title, "ErrorText_RoomFull", Error("RoomFull", "This room is full."));
         B.Set(title, "ErrorText_ForceExit", Error("ForceExit", "The room was closed."));
         B.Set(title, "ErrorText_RoomNotFound", Error("RoomNotFound", "This room is gone."));
         B.Set(title, "ErrorText_NotConnectServer", Error("NotConnectServer", "Cannot connect to the server."));
         var attention = B.Add<Canvas>("Canvas/ColorAttentionCanvas");
-        Text("Canvas/ColorAttentionCanvas/Text", "The first player has this colour: choose another one.");
+        B.Text("Canvas/ColorAttentionCanvas/Text", "The first player has this colour: choose another one.");
         B.Make("Canvas/ColorAttentionCanvas/OKButton", typeof(Image), typeof(Button));
         attention.enabled = false;
         B.Set(title, "colorAttentionCanvas", attention);
@@ -104,7 +104,7 @@ public static class TitleScene
         // PIN pad of a locked room.
         var pin = scripts.GetComponent<InputPasswordManager>();
         var field = B.Add<TMP_InputField>("Canvas/PasswordPanel/InputField");
-        field.textComponent = Text("Canvas/PasswordPanel/InputField/Text", "");
+        field.textComponent = B.Text("Canvas/PasswordPanel/InputField/Text", "");
         field.contentType = TMP_InputField.ContentType.Pin;
         for (int i = 0; i < 10; i++)
         {
@@ -114,7 +114,7 @@ public static class TitleScene
         Button("Canvas/PasswordPanel/DeleteButton", pin.BackPassword);
         Button("Canvas/PasswordPanel/ShowButton", pin.ClickedPasswordVisualized);
         Button("Canvas/PasswordPanel/OKButton", pin.ClickedOKBtn);
-        GameObject pinPanel = Hidden(B.Make("Canvas/PasswordPanel", typeof(Image)));
+        GameObject pinPanel = B.Hidden(B.Make("Canvas/PasswordPanel", typeof(Image)));
         B.Set(pin, "unlockedKey", "1234");
         B.Set(pin, "passwordInputField", field);
         B.Set(pin, "inputPassword_text", field.textComponent);
@@ -155,20 +155,7 @@ public static class TitleScene
         return prefab;
     }
 
-    static TMP_Text Text(string path, string text)
-    {
-        var shown = B.Add<TextMeshProUGUI>(path);
-        shown.text = text;
-        return shown;
-    }
-
-    static GameObject Error(string name, string text) => Hidden(Text("Canvas/ErrorText_" + name, text).gameObject);
-
-    static GameObject Hidden(GameObject go)
-    {
-        go.SetActive(false);
-        return go;
-    }
+    static GameObject Error(string name, string text) => B.Hidden(B.Text("Canvas/ErrorText_" + name, text).gameObject);
 
     static GameObject Button(string path, UnityAction click, bool shown = true)
     {
