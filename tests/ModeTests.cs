@@ -202,4 +202,19 @@ public class ModeTests : GameTest
         Assert.Equal("Canvas/ErrorText_ForceExit: shown text \"The room was closed.\"", Show("Canvas/ErrorText_ForceExit"));
         Assert.Empty(Engine.Errors);
     }
+
+    [Fact]
+    public void ASecondPlayerLeftAsMasterIsTheFirstPlayerForReadyAndTheDamageFlash()
+    {
+        Run("remote room Room03 3 Carol", "click Canvas/MultiButton", "click Canvas/Rooms/Room03", "enter Canvas/JoinButton", "click Canvas/JoinButton", "wait 0.5");
+        Run("remote leave Carol", "wait 0.5", "remote join Dan", "wait 0.5", "click StandByCanvas/ReadyBtn");
+        Assert.True(VariableScripts.StandByOK_bool_1P);
+        Assert.False(VariableScripts.StandByOK_bool_2P);
+        Run("remote rpc ScriptsObject RPC_StandByOK_S_bool", "wait 0.2", "remote rpc ScriptsObject RPC_SecondPlayerSetPos", "wait 2.5",
+            "click OptionCanvas/Options/OKBtn", "remote rpc ScriptsObject RPC_SetPlayer_StatesSecond true", "wait 8");
+        Assert.True(VariableScripts.GameStart);
+        Run(Mouse(5.5f, 0f), "wait 0.1", Mouse(4f, 0f), "wait 0.1");
+        Assert.True(VariableScripts.OtherCounter_1P > 0);
+        Assert.Equal("Canvas/DamageImage: shown colour " + Color.white, Show("Canvas/DamageImage"));
+    }
 }

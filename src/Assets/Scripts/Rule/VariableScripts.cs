@@ -1105,6 +1105,7 @@ public class VariableScripts : MonoBehaviour
         {
             if (PhotonNetwork.player == newMasterClient)
             {
+                PlayerID_int = 1;
                 Hashtable room_inf = PhotonNetwork.room.CustomProperties;
 
                 Debug.Log("1P_Name:" + (string)room_inf[KEY_PLAYERNAME_1P]);
