@@ -14,10 +14,11 @@ public static class Host
 {
     public static TextWriter Output = Console.Out;
 
-    // Starts the game as Unity would: build index 0 loaded and running.
-    public static void Start(string dataFolder)
+    // Starts the game as Unity would: build index 0 loaded and running; with a microphone of that name, if named.
+    public static void Start(string dataFolder, string microphone = null)
     {
         Engine.Reset();
+        Microphone.devices = string.IsNullOrEmpty(microphone) ? new string[0] : new[] { microphone };
         Application.dataPath = Path.Combine(dataFolder, "EyeMoTPaint3DX_Data");
         Application.persistentDataPath = Path.Combine(dataFolder, "persistent");
         Directory.CreateDirectory(Application.dataPath);
@@ -135,7 +136,7 @@ public static class Host
         }
     }
 
-    // "PATH: shown|hidden" and the text, colour or value it shows.
+    // "PATH: shown|hidden" and the text, colour or value it shows, or the volume it sounds at.
     public static string Show(string path)
     {
         GameObject go = Find(path);
@@ -159,6 +160,10 @@ public static class Host
         if (go.GetComponent<Image>() is Image image)
         {
             shown += " colour " + image.color + (image.enabled ? "" : " (off)");
+        }
+        if (go.GetComponent<AudioSource>() is AudioSource audio)
+        {
+            shown += " volume " + audio.volume.ToString("0.###", CultureInfo.InvariantCulture);
         }
         if (go.GetComponent<Button>() is Button button && !button.interactable)
         {

@@ -122,6 +122,19 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void MatchAsSecondPlayerRunsOnTheMastersStreamToTheResultItsSharesGive()
+    {
+        Run("remote room Room01 1 Alice", "click Canvas/MultiButton", "click Canvas/Rooms/Room01", "enter Canvas/JoinButton", "click Canvas/JoinButton", "wait 1",
+            "click StandByCanvas/ReadyBtn", "remote stream 24=true", "wait 3", "click OptionCanvas/Options/OKBtn", "remote stream 7=true", "wait 8");
+        Assert.Equal("Canvas/CountdownText: shown text \"Start!\"", Show("Canvas/CountdownText"));
+        Run("remote stream 11=3000 12=5000 9=1", "wait 0.5");
+        Assert.Equal("Canvas/ColorRatioText_2P: shown text \"" + (5000f / VariableScripts.MaxPixel * 100f).ToString("N1") + "%\"", Show("Canvas/ColorRatioText_2P"));
+        Run("wait 7");
+        Assert.Equal("Canvas/CountdownText: shown text \"YOU WIN!\"", Show("Canvas/CountdownText"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void BrushSizeButtonsMarkEachPlayersSizeInItsRowAndColourAndTheBrushAndGaugesFollow()
     {
         Host1P();

@@ -129,11 +129,7 @@ public class MiscTests : GameTest, IDisposable
         Assert.True(Object.FindObjectOfType<VoiceChatManager>().VoiceChatStates_F());
 
         // The second player joins and talks: its voice object tells so, and the BGM goes down.
-        Run("remote join Bob");
-        GameObject theirs = PhotonServer.Instantiate(PhotonNetwork.playerList.First(p => !p.IsLocal), "VoiceObject", Vector3.zero, Quaternion.identity);
-        theirs.GetComponent<PhotonView>().PlayerId = 2;
-        PhotonServer.Deserialize(theirs.GetComponent<PhotonView>(), null, false, true, false, true, 2);
-        Run("wait 1.5");
+        Run("remote join Bob", "remote voice Bob on", "wait 1.5");
         Assert.Equal(On(2) + " speaker ", Voice("2P"));
         Assert.Equal(0.1f, GameObject.Find("SoundObjects/BGMObject").GetComponent<AudioSource>().volume, 3);
 

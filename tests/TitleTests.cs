@@ -258,6 +258,16 @@ public class TitleTests : GameTest
     }
 
     [Fact]
+    public void ARoomThatFillsWhileListedIsRefusedAsFull()
+    {
+        Run("remote room Room02 1 Alice", "click Canvas/MultiButton", "click Canvas/Rooms/Room02", "remote room Room02 1 Alice Bob",
+            "enter Canvas/JoinButton", "click Canvas/JoinButton");
+        Assert.Equal("Canvas/ErrorText_RoomFull: shown text \"This room is full.\"", Show("Canvas/ErrorText_RoomFull"));
+        Assert.Null(PhotonNetwork.room);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void JoiningWithTheFirstPlayersColourShowsTheColourAttention()
     {
         OptionManager.PlayerColorSelect = new OptionManager.ColorSelect { mode = "user_select", color = Color.red };

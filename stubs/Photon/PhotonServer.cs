@@ -1,5 +1,6 @@
 // Stand-in for the Photon server and the other clients (host side): the rooms it keeps, the RPCs this client sent to
 // others, and what the other players do, delivered to this client as PUN would deliver it.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -39,9 +40,14 @@ public static class PhotonServer
         };
     }
 
-    // A room in the lobby with these properties and players of these nicknames; the first one is its master.
+    // A room in the lobby with these properties and players of these nicknames; the first one is its master. Room
+    // names are unique: a second room of one name is refused.
     public static Room CreateRoom(string name, Hashtable properties, params string[] nickNames)
     {
+        if (Rooms.Any(r => r.Name == name))
+        {
+            throw new ArgumentException("a room named " + name + " is there already");
+        }
         var created = new Room(name, new RoomOptions { CustomRoomProperties = properties });
         foreach (string nickName in nickNames)
         {
@@ -70,6 +76,27 @@ public static class PhotonServer
                 Engine.Broadcast("OnPhotonCustomRoomPropertiesChanged", changed);
             }
             else if (PhotonNetwork.insideLobby)
+            {
+                Engine.Broadcast("OnReceivedRoomListUpdate");
+            }
+        });
+    }
+
+    // The players of a room that this client is not in become these: the ones there stay, more join or the last leave.
+    public static void SetRoomPlayers(string roomName, params string[] nickNames)
+    {
+        Room target = Rooms.First(r => r.Name == roomName);
+        PhotonNetwork.Deliver(() =>
+        {
+            while (target.PlayerCount > nickNames.Length)
+            {
+                target.Remove(target.players.Last());
+            }
+            while (target.PlayerCount < nickNames.Length)
+            {
+                target.Add(new PhotonPlayer(false, 0, nickNames[target.PlayerCount]));
+            }
+            if (PhotonNetwork.insideLobby)
             {
                 Engine.Broadcast("OnReceivedRoomListUpdate");
             }

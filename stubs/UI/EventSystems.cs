@@ -1,4 +1,5 @@
 // Stand-in for Unity's UnityEngine.EventSystems: the host points at objects with PointerEnter, PointerExit and PointerClick.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -70,20 +71,37 @@ namespace UnityEngine.EventSystems
         {
             hovered.Remove(target);
             hovered.Add(target);
-            Handlers<IPointerEnterHandler>(target).ForEach(h => h.OnPointerEnter(new PointerEventData(current)));
+            Execute<IPointerEnterHandler>(target, h => h.OnPointerEnter(new PointerEventData(current)));
         }
 
         // Host side: the pointer leaves the object.
         public static void PointerExit(GameObject target)
         {
             hovered.Remove(target);
-            Handlers<IPointerExitHandler>(target).ForEach(h => h.OnPointerExit(new PointerEventData(current)));
+            Execute<IPointerExitHandler>(target, h => h.OnPointerExit(new PointerEventData(current)));
         }
 
         // Host side: a click on the object (a Button's onClick, when it is interactable).
         public static void PointerClick(GameObject target)
         {
-            Handlers<IPointerClickHandler>(target).ForEach(h => h.OnPointerClick(new PointerEventData(current)));
+            Execute<IPointerClickHandler>(target, h => h.OnPointerClick(new PointerEventData(current)));
+        }
+
+        // As in Unity, a handler that throws is logged and the game goes on.
+        static void Execute<T>(GameObject target, Action<T> handle)
+        {
+            foreach (T handler in Handlers<T>(target))
+            {
+                try
+                {
+                    handle(handler);
+                }
+                catch (Exception e)
+                {
+                    Engine.Errors.Add(e);
+                    Console.Error.WriteLine(e);
+                }
+            }
         }
 
         // Nothing under a disabled Canvas takes pointer events (it is not drawn).
