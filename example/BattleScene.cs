@@ -21,13 +21,14 @@ public static class BattleScene
         Builder.Make("EventSystem", typeof(EventSystem));
         Builder.Make("Canvas", typeof(Canvas));
 
-        // The stage: a white field 16 x 9 whose top is y = 0 (the texture lies along x and z).
-        Texture2D image = Builder.Texture(160, 90, Color.white);
+        // The stage: a white field 16 x 9 whose top is y = 0 (the texture lies along x and z), 224 x 126 pixels: a brush
+        // unit of 126 / 30 = 4 pixels, so the five brush sizes paint five widths.
+        Texture2D image = Builder.Texture(224, 126, Color.white);
         GameObject stage = Builder.Make("Stage", typeof(MeshRenderer), typeof(BoxCollider), typeof(ScratchCanvasStatus), typeof(StageCreater));
         stage.tag = "Stage";
         stage.GetComponent<BoxCollider>().size = new Vector3(16f, 0.1f, 9f);
         stage.GetComponent<BoxCollider>().center = new Vector3(0f, -0.05f, 0f);
-        stage.GetComponent<MeshRenderer>().material.mainTexture = Builder.Texture(160, 90, Color.white);
+        stage.GetComponent<MeshRenderer>().material.mainTexture = Builder.Texture(224, 126, Color.white);
         Builder.Set(stage.GetComponent<StageCreater>(), "stageImages", new[] { image });
 
         GameObject scripts = Builder.Make("ScriptsObject", typeof(PhotonView), typeof(VariableScripts), typeof(MainBattleSceneManager), typeof(TimeManager),

@@ -16,11 +16,13 @@ public static class ModeScenes
     // The stage image lies turned a quarter (yaw 90): u runs to -z, v to +x, so its upper rows (1P's half for
     // the line painter) are on the right, where 1P starts, and its lower rows (2P's half) on the left. Black line
     // pixels (the line to trace, x = 6 and x = -6) on a white field; the goal line crosses both halves at z = -4.
+    // 30 pixels a unit: the score takes 2000 off the black pixels of a half, so the lines are long enough that
+    // 100 P needs most of the line rather than a short trace.
     public static void BuildTraceLine()
     {
-        Texture2D image = Builder.Texture(180, 320, Color.white);
-        Paint(image, 0, 180, 32, 48, Color.black);
-        Paint(image, 0, 180, 272, 288, Color.black);
+        Texture2D image = Builder.Texture(270, 480, Color.white);
+        Paint(image, 0, 270, 48, 72, Color.black);
+        Paint(image, 0, 270, 408, 432, Color.black);
         Common(typeof(TraceLineManager), image, 90f, new Vector3(9f, 0.1f, 16f));
         // A trigger the rays pass through (layer 2), so the cube over it still stands and paints on the stage.
         GameObject goal = Builder.Make("GoalLine", typeof(BoxCollider));
@@ -35,16 +37,17 @@ public static class ModeScenes
     // The stage image lies as Unity's plane does (yaw 180): u runs to -x, so its left half (1P's) is on the right,
     // where 1P starts. In each half a black-framed shape on the white field and a magenta splash, which the stage
     // turns into the other's ink (random colours): painting over it costs points and flashes the damage image.
+    // 224 x 126 pixels: a brush unit of 126 / 30 = 4 pixels, so the five brush sizes paint five widths.
     public static void BuildPaintShape()
     {
-        Texture2D image = Builder.Texture(160, 90, Color.white);
-        foreach (int left in new[] { 10, 90 })
+        Texture2D image = Builder.Texture(224, 126, Color.white);
+        foreach (int left in new[] { 14, 126 })
         {
-            Paint(image, left, left + 60, 10, 12, Color.black);
-            Paint(image, left, left + 60, 78, 80, Color.black);
-            Paint(image, left, left + 2, 10, 80, Color.black);
-            Paint(image, left + 58, left + 60, 10, 80, Color.black);
-            Paint(image, left + 27, left + 33, 42, 48, new Color(1f, 0f, 1f));
+            Paint(image, left, left + 84, 14, 17, Color.black);
+            Paint(image, left, left + 84, 109, 112, Color.black);
+            Paint(image, left, left + 3, 14, 112, Color.black);
+            Paint(image, left + 81, left + 84, 14, 112, Color.black);
+            Paint(image, left + 38, left + 46, 59, 67, new Color(1f, 0f, 1f));
         }
         Common(typeof(PaintShapeManager), image, 180f, new Vector3(16f, 0.1f, 9f));
         Builder.Fill();

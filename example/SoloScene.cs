@@ -8,9 +8,10 @@ using B = Builder;
 
 public static class SoloScene
 {
-    // The stage is 16 x 9 world units round the origin with a 192 x 108 texture; the camera sees it whole, so a
-    // 1920 x 1080 screen pixel (x, y) is the stage point ((x - 960) / 120, (y - 540) / 120) and texel (x / 10, y / 10).
-    public const int TextureWidth = 192, TextureHeight = 108;
+    // The stage is 16 x 9 world units round the origin with a 240 x 135 texture (135 / 30: a brush unit of 4 pixels,
+    // so the five sizes paint five widths); the camera sees it whole, so a 1920 x 1080 screen pixel (x, y) is the
+    // stage point ((x - 960) / 120, (y - 540) / 120) and texel (x / 8, y / 8).
+    public const int TextureWidth = 240, TextureHeight = 135;
     static readonly float[] BrushSizes = { 0.5f, 0.75f, 1f, 1.25f, 1.5f };
     static readonly string[] BrushNames = { "S", "M", "L", "2L", "3L" };
 

@@ -1,6 +1,7 @@
 // Stand-in for the iTween asset: MoveTo, MoveBy and MoveAdd as linear tweens on the frame loop ("easetype" is ignored).
 using System;
 using System.Collections;
+using System.Linq;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -16,6 +17,7 @@ public class iTween : MonoBehaviour
     float time = 1f;
     float delay;
     float elapsed;
+    Hashtable named;
 
     public static Hashtable Hash(params object[] args)
     {
@@ -27,7 +29,8 @@ public class iTween : MonoBehaviour
         return table;
     }
 
-    // Moves to "position" or to the given "x", "y", "z" (world, or local with "islocal"); replaces a running move.
+    // Moves to "position" or to the given "x", "y", "z" (world, or local with "islocal"); replaces a running move
+    // unless that is the same move, as the real iTween does for moves started again every frame.
     public static void MoveTo(GameObject target, Hashtable args)
     {
         Launch(target, args, false);
@@ -55,6 +58,10 @@ public class iTween : MonoBehaviour
         {
             foreach (iTween old in target.GetComponents<iTween>())
             {
+                if (!old.relative && !old.stopped && old.named.Count == named.Count && named.Keys.Cast<object>().All(k => Equals(old.named[k], named[k])))
+                {
+                    return;
+                }
                 if (!old.relative)
                 {
                     old.stopped = true;
@@ -64,6 +71,7 @@ public class iTween : MonoBehaviour
         }
         iTween tween = target.AddComponent<iTween>();
         tween.relative = relative;
+        tween.named = named;
         tween.local = named["islocal"] is bool b && b;
         object whole = named[relative ? "amount" : "position"];
         string[] names = { "x", "y", "z" };

@@ -140,10 +140,19 @@ public class BattleTests : GameTest
         Assert.Equal("Canvas/BrushSizeText_2P: shown text \"x 0.5\"", Show("Canvas/BrushSizeText_2P"));
         Assert.Equal(second, Get<Image>("Canvas/InkGauge_2P/Gauge").color);
 
-        // The cube paints a disc of its size: radius 1.5 x 3 pixels of the 160 x 90 field.
+        // The cube paints a disc of its size: radius 1.5 x 4 pixels of the 224 x 126 field (113 pixels).
         SettingsOK();
         Run("mouse 1608 593", "wait 0.1");
-        Assert.InRange(VariableScripts.Value_1P, 45f, 60f);
+        Assert.InRange(VariableScripts.Value_1P, 105f, 125f);
+        // 2L's disc is wider than L's (radius 5 against 4), each on a fresh spot.
+        VariableScripts.ScratchFlag = false;
+        float Dab(float u, float size)
+        {
+            float before = VariableScripts.Value_1P;
+            Object.FindObjectOfType<ScratchCanvasStatus>().RayShot(new RaycastHit { textureCoord = new Vector2(u, 0.25f) }, first, size);
+            return VariableScripts.Value_1P - before;
+        }
+        Assert.True(Dab(0.6f, 1.25f) > Dab(0.8f, 1f));
         Assert.Empty(Engine.Errors);
     }
 

@@ -72,10 +72,10 @@ public class ModeTests : GameTest
     public void TraceLineScoresTheOwnLineReportsTheGoalAndEndsWhenBothReachedIt()
     {
         MakeRoom(2);
-        Assert.Equal(5760 / 2 - 2000, VariableScripts.BlackPixelCount);
+        Assert.Equal(2 * 270 * 24 / 2 - 2000, VariableScripts.BlackPixelCount);
         // Before the match the cube already paints, only on its own (right) half of the image.
         Run(Mouse(6f, 0.5f), Mouse(-3f, 0.5f), "wait 0.1");
-        var (own, other) = Inked(1, (x, y) => y >= 160);
+        var (own, other) = Inked(1, (x, y) => y >= 240);
         Assert.True(own > 0 && other == 0 && VariableScripts.WhiteCounter_1P > 0);
         Assert.Equal(0, VariableScripts.BlackCounter_2P + VariableScripts.WhiteCounter_2P);
         Run(Mouse(6f, 0.5f));
@@ -129,10 +129,10 @@ public class ModeTests : GameTest
     public void PaintTheShapeScoresTheOwnSideFlashesOnOtherInkAndRetries()
     {
         MakeRoom(3);
-        Assert.Equal(160 * 90 - 2 * 504 - 2 * 36, VariableScripts.MaxPixel);
+        Assert.Equal(224 * 126 - 2 * 1056 - 2 * 64, VariableScripts.MaxPixel);
         // Each player paints only its side: the first player's (right) side is the image's left half.
         Run(Mouse(6f, 0.5f), Mouse(-3f, 0.5f), Mouse(6f, 0.5f), "wait 0.1");
-        var (own, other) = Inked(1, (x, y) => x <= 80);
+        var (own, other) = Inked(1, (x, y) => x <= 112);
         Assert.True(own > 0 && other == 0 && VariableScripts.WhiteCounter_1P > 0);
         Assert.Equal(0, VariableScripts.WhiteCounter_2P + VariableScripts.OtherCounter_2P);
 

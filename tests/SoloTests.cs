@@ -27,7 +27,7 @@ public class SoloTests : GameTest
     // The stage point (x, z) as a mouse position, and a stage texel's middle.
     static string Mouse(float x, float z) => FormattableString.Invariant($"mouse {x * 120 + 960} {z * 120 + 540}");
 
-    static string MouseOn(int texel) => $"mouse {texel % 192 * 10 + 5} {texel / 192 * 10 + 5}";
+    static string MouseOn(int texel) => $"mouse {texel % 240 * 8 + 4} {texel / 240 * 8 + 4}";
 
     void Solo()
     {
@@ -116,7 +116,7 @@ public class SoloTests : GameTest
             Run(Mouse(-5 + i * 0.25f, -2));
         }
         Assert.True(Vector3.Distance(new Vector3(4.75f, 0.25f, -2), Cube(1).transform.position) < 0.01f);
-        Assert.Equal(Ink(1), Pixels[192 * 30 + 150]);
+        Assert.Equal(Ink(1), Pixels[240 * 37 + 188]);
         Assert.True(Count(Ink(1)) > 300 && Count(Ink(2)) > 0);
         Assert.Equal((float)Count(Ink(1)), VariableScripts.Value_1P);
         Assert.Equal((float)Count(Ink(2)), VariableScripts.Value_2P);
@@ -165,7 +165,7 @@ public class SoloTests : GameTest
             Run(Mouse(-4.5f + i % 36 * 0.25f, -4 + i / 36 * 0.7f));
         }
         Run("wait 0.3");
-        Assert.Equal(0, VariableScripts.InkAmount_1P_int);
+        Assert.Equal((0, 0), (VariableScripts.InkAmount_1P_int, VariableScripts.InkAmount_2P_int));
         Assert.Equal("Canvas/InkGauge_1P/Text: shown text \"0\"", Show("Canvas/InkGauge_1P/Text"));
         Assert.True(Colour("Canvas/InkSupplyRemindImage").a > 0);
         Assert.Equal(2, Object.FindObjectsOfType<ParticleSystem>().Count(p => p.name == "HealingReminderEffectParticle" && p.isPlaying));
@@ -176,6 +176,8 @@ public class SoloTests : GameTest
         Run(Mouse(6, 0.489f), "wait 4");
         Assert.Equal(100, VariableScripts.InkAmount_1P_int);
         Assert.Equal("Canvas/InkGauge_1P/Text: shown text \"100\"", Show("Canvas/InkGauge_1P/Text"));
+        // The CPU ran out at the same time; it went to its heal area and refills too.
+        Assert.True(VariableScripts.InkAmount_2P_int > 0);
         Assert.Equal(0, Colour("Canvas/InkSupplyRemindImage").a);
         Assert.Empty(Engine.Errors);
     }
@@ -229,9 +231,9 @@ public class SoloTests : GameTest
         Play();
         (int, int, string, float, float, float, float, string, string)[] rounds =
         {
-            (2559, 1174, "12.3%", 0.123f, 0.056f, 12.3f, 5.6f, "YOU WIN!", "Win"),
-            (4000, 5000, "19.2%", 0.192f, 0.241f, 19.2f, 24.1f, "<color=#00a1e9>YOU LOSE...</color>", "Lose"),
-            (6000, 6000, "28.9%", 0.289f, 0.289f, 28.9f, 28.9f, "<color=#00FF00>Draw.</color>", "Draw")
+            (3998, 1834, "12.3%", 0.123f, 0.056f, 12.3f, 5.6f, "YOU WIN!", "Win"),
+            (6250, 7812, "19.2%", 0.192f, 0.241f, 19.2f, 24.1f, "<color=#00a1e9>YOU LOSE...</color>", "Lose"),
+            (9375, 9375, "28.9%", 0.289f, 0.289f, 28.9f, 28.9f, "<color=#00FF00>Draw.</color>", "Draw")
         };
         foreach (var (mine, cpu, percent, gauge, cpuGauge, result, cpuResult, verdict, shown) in rounds)
         {
@@ -290,15 +292,15 @@ public class SoloTests : GameTest
         Solo();
         VariableScripts.ScratchFlag = false;
         var field = (Texture2D)Builder.Get<Material>(Stage, "m_origin").mainTexture;
-        for (int y = 0; y < 108; y++)
+        for (int y = 0; y < 135; y++)
         {
             field.SetPixel(100, y, Color.black);
         }
         Stage.StageTextureCreate();
-        Assert.Equal(191 * 108f, VariableScripts.MaxPixel);
+        Assert.Equal(239 * 135f, VariableScripts.MaxPixel);
         VariableScripts.Value_1P = VariableScripts.Value_2P = 0;
-        RaycastHit mine = new RaycastHit { textureCoord = new Vector2(100.5f / 192, 50.5f / 108) };
-        RaycastHit cpus = new RaycastHit { textureCoord = new Vector2(104.5f / 192, 50.5f / 108) };
+        RaycastHit mine = new RaycastHit { textureCoord = new Vector2(100.5f / 240, 50.5f / 135) };
+        RaycastHit cpus = new RaycastHit { textureCoord = new Vector2(104.5f / 240, 50.5f / 135) };
 
         Stage.RayShot(mine, Ink(1), 1);
         Stage.RayShot(mine, Ink(1), 1);
@@ -307,13 +309,13 @@ public class SoloTests : GameTest
         int oursBefore = Count(Ink(1)), theirsBefore = Count(Ink(2));
         Assert.True(oursBefore > 0 && theirsBefore > 0);
         Assert.Equal((oursBefore, theirsBefore), ((int)VariableScripts.Value_1P, (int)VariableScripts.Value_2P));
-        Assert.Equal(Ink(1), Pixels[192 * 50 + 102]);
+        Assert.Equal(Ink(1), Pixels[240 * 50 + 102]);
 
         VariableScripts.RePaint_1P_bool = true;
         Stage.RayShot(mine, Ink(1), 3);
-        Assert.Equal(Ink(1), Pixels[192 * 50 + 105]);
+        Assert.Equal(Ink(1), Pixels[240 * 50 + 105]);
         Assert.True(Count(Ink(2)) < theirsBefore);
         Assert.Equal((Count(Ink(1)), Count(Ink(2))), ((int)VariableScripts.Value_1P, (int)VariableScripts.Value_2P));
-        Assert.All(Enumerable.Range(0, 108), y => Assert.Equal(Color.black, Pixels[192 * y + 100]));
+        Assert.All(Enumerable.Range(0, 135), y => Assert.Equal(Color.black, Pixels[240 * y + 100]));
     }
 }
