@@ -57,7 +57,11 @@ namespace UnityEngine
         {
             for (int i = 0; i < pixels.Length; i++)
             {
-                pixels[i] = Stored(colors[i]);
+                Color c = colors[i], p = pixels[i];
+                if (c.r != p.r || c.g != p.g || c.b != p.b || c.a != p.a)
+                {
+                    pixels[i] = Stored(c);
+                }
             }
         }
 
