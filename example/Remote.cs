@@ -183,7 +183,7 @@ public static class Remote
         {
             Cube(player);
         }
-        if (GameObject.Find("ScriptsObject")?.GetComponent<PhotonView>() != null && !PhotonNetwork.isMasterClient)
+        if (!PhotonNetwork.isMasterClient)
         {
             Hashtable properties = PhotonNetwork.room.CustomProperties;
             Stream(new Dictionary<int, string>
