@@ -44,12 +44,12 @@ public static class BattleScene
         var sounds = new[] { "SEObject", "BGMObject", "CountDownSEObject", "GaugeSEObject", "CheerSEObject" }
             .Select(name => Builder.Add<AudioSource>("SoundObjects/" + name)).ToList();
         // The BGM object plays the waiting BGM from the start; MainBattleSceneManager switches the two.
-        AudioClip waiting = AudioClip.Create("waitingBGM", 0, 2, 44100, false);
+        AudioClip waiting = AudioClip.Create("waitingBGM", 44100, 2, 44100, false);
         sounds[1].clip = waiting;
         sounds[1].loop = true;
         sounds[1].Play();
         Builder.Set(manager, "waitingBGM", waiting);
-        Builder.Set(manager, "playingBGM", AudioClip.Create("playingBGM", 0, 2, 44100, false));
+        Builder.Set(manager, "playingBGM", AudioClip.Create("playingBGM", 44100, 2, 44100, false));
         var sound = scripts.GetComponent<GameSoundManager>();
         Builder.Set(sound, "seObject", sounds[0]);
         Builder.Set(sound, "bgmObject", sounds[1]);

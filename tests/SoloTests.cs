@@ -100,14 +100,18 @@ public class SoloTests : GameTest
     [Fact]
     public void MatchRunsFromReadyToTheResultThenBackToTheTitle()
     {
+        Run(Mouse(2, 1));
         Solo();
         Vector3 cpuStart = Cube(2).transform.position;
-        Run(Mouse(2, 1), "wait 0.5");
+        Run("wait 0.5");
         Assert.True(Vector3.Distance(new Vector3(2, 0.25f, 1), Cube(1).transform.position) < 0.01f);
+        // The first stroke starts under the cube (texel 150, 82), not in a band from the texture's corner.
+        Assert.NotEqual(Ink(1), Pixels[240 * 27 + 50]);
         Assert.NotEqual(cpuStart, Cube(2).transform.position);
         Run("click StandByCanvas/ReadyBtn", "wait 0.1", "click OptionCanvas/Option/OKBtn", "wait 3");
         Assert.Equal("Canvas/CountdownText: shown text \"5\"", Show("Canvas/CountdownText"));
         Assert.Equal(0, Count(Ink(1)));
+        Assert.True(((Texture2D)Stage.GetComponent<Renderer>().material.mainTexture).GetPixels().All(p => p == Color.white));
         Run("wait 4.6");
         Assert.Equal("Canvas/CountdownText: shown text \"Start!\"", Show("Canvas/CountdownText"));
 
@@ -173,8 +177,12 @@ public class SoloTests : GameTest
         Run(Mouse(0, 4), "wait 0.5");
         Assert.Equal(painted, Count(Ink(1)));
 
+        Color[] empty = (Color[])Pixels.Clone();
         Run(Mouse(6, 0.489f), "wait 4");
         Assert.Equal(100, VariableScripts.InkAmount_1P_int);
+        // Refilled, it paints on from the heal area (texel 210, 75), with no band from where the ink ran out.
+        Assert.All(Enumerable.Range(0, Pixels.Length).Where(i => Pixels[i] == Ink(1) && empty[i] != Ink(1)),
+            i => Assert.True(Math.Abs(i % 240 - 210) < 20 && Math.Abs(i / 240 - 75) < 20));
         Assert.Equal("Canvas/InkGauge_1P/Text: shown text \"100\"", Show("Canvas/InkGauge_1P/Text"));
         // The CPU ran out at the same time; it went to its heal area and refills too.
         Assert.True(VariableScripts.InkAmount_2P_int > 0);
@@ -285,7 +293,7 @@ public class SoloTests : GameTest
     }
 
     // Paint lands on field pixels only, never on the lines, and counts one point a pixel; the opponent's pixels are
-    // taken (a point moved over) only with repaint on.
+    // taken (a point moved over) only with repaint on, and a cell of another colour never.
     [Fact]
     public void PaintingCountsFieldPixelsOnlyAndRepaintTakesTheOpponents()
     {
@@ -312,10 +320,19 @@ public class SoloTests : GameTest
         Assert.Equal(Ink(1), Pixels[240 * 50 + 102]);
 
         VariableScripts.RePaint_1P_bool = true;
+        Color other = new Color(0.5f, 0.3f, 0.2f);
+        Pixels[240 * 40 + 97] = other;
         Stage.RayShot(mine, Ink(1), 3);
         Assert.Equal(Ink(1), Pixels[240 * 50 + 105]);
         Assert.True(Count(Ink(2)) < theirsBefore);
         Assert.Equal((Count(Ink(1)), Count(Ink(2))), ((int)VariableScripts.Value_1P, (int)VariableScripts.Value_2P));
         Assert.All(Enumerable.Range(0, 135), y => Assert.Equal(Color.black, Pixels[240 * y + 100]));
+        Assert.Equal(other, Pixels[240 * 40 + 97]);
+
+        // A field colour of the player's choosing is painted as the white one is.
+        OptionManager.FieldColor = new Color(0.3f, 0.6f, 0.9f);
+        Stage.StageTextureCreate();
+        Stage.RayShot(mine, Ink(1), 1);
+        Assert.True(Count(Ink(1)) > 0);
     }
 }

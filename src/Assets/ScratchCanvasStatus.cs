@@ -82,10 +82,11 @@ public class ScratchCanvasStatus : MonoBehaviour
                                     new Color(VariableScripts.PlayerColor_2P_R, VariableScripts.PlayerColor_2P_G, VariableScripts.PlayerColor_2P_B)};
 
         this._material = new Material(m_origin);
+        GetComponent<Renderer>().material = this._material;
 
         //地形を黒白生成するためのコード
         originTexture = (Texture2D)_material.mainTexture;
-        blackTexture = new Texture2D(originTexture.width, originTexture.height, TextureFormat.RGB565, false);
+        blackTexture = new Texture2D(originTexture.width, originTexture.height, TextureFormat.RGBAFloat, false);
         Color color = new Color(0f, 0f, 0f, 1f);
         pixels = originTexture.GetPixels();
         count = 0;
@@ -383,11 +384,14 @@ public class ScratchCanvasStatus : MonoBehaviour
         this.count = 0;
         this.buffer = new Color[this.pixels.Length];
         this.pixels.CopyTo(this.buffer, 0);
+        Destroy(this.drawTexture);
         this.drawTexture = new Texture2D(mainTexture.width, mainTexture.height, TextureFormat.RGBA32, false);
         this.drawTexture.filterMode = FilterMode.Point;
         this.drawTexture.SetPixels(this.buffer);
         this.drawTexture.Apply();
         this._material.mainTexture = this.drawTexture;
+        this.prevPoint_00 = Vector2.zero;
+        this.prevPoint_01 = Vector2.zero;
         VariableScripts.Value_1P = 0;
         VariableScripts.Value_2P = 0;
         VariableScripts.BlackCounter_1P = 0;
@@ -405,6 +409,11 @@ public class ScratchCanvasStatus : MonoBehaviour
         bool judge = false;
         brushColor = color;
         Vector2 currentPos = new Vector2(hit.textureCoord.x * drawTexture.width, hit.textureCoord.y * drawTexture.height);
+        //塗り始めは今の場所から線を始める
+        if ((color == playerColor[0] ? this.prevPoint_00 : this.prevPoint_01) == Vector2.zero)
+        {
+            this.ResetPrevPoint(hit, color);
+        }
         if (color == playerColor[0])
         {
             if (VariableScripts.ScratchFlag)
@@ -446,6 +455,11 @@ public class ScratchCanvasStatus : MonoBehaviour
 
         brushColor = color;
         Vector2 currentPos = new Vector2(hit.textureCoord.x * drawTexture.width, hit.textureCoord.y * drawTexture.height);
+        //塗り始めは今の場所から線を始める
+        if ((color == playerColor[0] ? this.prevPoint_00 : this.prevPoint_01) == Vector2.zero)
+        {
+            this.ResetPrevPoint(hit, color);
+        }
         if (color == playerColor[0])
         {
             if (VariableScripts.ScratchFlag)
@@ -488,6 +502,11 @@ public class ScratchCanvasStatus : MonoBehaviour
 
         brushColor = color;
         Vector2 currentPos = new Vector2(hit.textureCoord.x * drawTexture.width, hit.textureCoord.y * drawTexture.height);
+        //塗り始めは今の場所から線を始める
+        if ((color == playerColor[0] ? this.prevPoint_00 : this.prevPoint_01) == Vector2.zero)
+        {
+            this.ResetPrevPoint(hit, color);
+        }
         if (color == playerColor[0])
         {
             if (VariableScripts.ScratchFlag)
@@ -670,7 +689,7 @@ public class ScratchCanvasStatus : MonoBehaviour
                     }
 
                     //2Pの上から塗り
-                    else if (this.pixels[i + drawTexture.width * j] != playerColor[0] && this.brushColor == playerColor[0] && VariableScripts.RePaint_1P_bool)
+                    else if (this.pixels[i + drawTexture.width * j] == playerColor[1] && this.brushColor == playerColor[0] && VariableScripts.RePaint_1P_bool)
                     {
                         this.buffer.SetValue(brushColor, i + this.drawTexture.width * j);
 
@@ -710,7 +729,7 @@ public class ScratchCanvasStatus : MonoBehaviour
                     }
 
                     //1Pの上から塗り
-                    else if (this.pixels[i + drawTexture.width * j] != playerColor[1] && this.brushColor == playerColor[1] && VariableScripts.RePaint_2P_bool)
+                    else if (this.pixels[i + drawTexture.width * j] == playerColor[0] && this.brushColor == playerColor[1] && VariableScripts.RePaint_2P_bool)
                     {
                         this.buffer.SetValue(brushColor, i + this.drawTexture.width * j);
 
@@ -968,10 +987,12 @@ public class ScratchCanvasStatus : MonoBehaviour
         if (color == playerColor[0])
         {
             prevPoint_00 = point;
+            currentCirclePoint_00 = point;
         }
         else if (color == playerColor[1])
         {
             prevPoint_01 = point;
+            currentCirclePoint_01 = point;
         }
     }
 
@@ -1023,7 +1044,7 @@ public class ScratchCanvasStatus : MonoBehaviour
                         if (judge && j < maxPixel && x > 0 && y > 0 && this.pixels[x + drawTexture.width * y] != lineColor && this.pixels[x + drawTexture.width * y] != color && x < drawTexture.width)
                         {
                             //２Pの上から塗る設定になっているかを確認する
-                            if (VariableScripts.RePaint_1P_bool == true && this.pixels[x + drawTexture.width * y] != fieldColor)
+                            if (VariableScripts.RePaint_1P_bool == true && this.pixels[x + drawTexture.width * y] == playerColor[1])
                             {
                                 buffer.SetValue(color, x + drawTexture.width * y);
                                 this.pixels[x + drawTexture.width * y] = this.brushColor;
@@ -1146,7 +1167,7 @@ public class ScratchCanvasStatus : MonoBehaviour
                         if (judge && j < maxPixel && x > 0 && y > 0 && this.pixels[x + drawTexture.width * y] != lineColor && this.pixels[x + drawTexture.width * y] != color && x < drawTexture.width)
                         {
                             //１Pの上から塗る設定になっているかを確認する
-                            if (VariableScripts.RePaint_2P_bool == true && this.pixels[x + drawTexture.width * y] != fieldColor)
+                            if (VariableScripts.RePaint_2P_bool == true && this.pixels[x + drawTexture.width * y] == playerColor[0])
                             {
                                 buffer.SetValue(color, x + drawTexture.width * y);
                                 this.pixels[x + drawTexture.width * y] = this.brushColor;
@@ -1295,7 +1316,7 @@ public class ScratchCanvasStatus : MonoBehaviour
 
         //地形を黒白生成するためのコード
         originTexture = (Texture2D)_material.mainTexture;
-        blackTexture = new Texture2D(originTexture.width, originTexture.height, TextureFormat.RGB565, false);
+        blackTexture = new Texture2D(originTexture.width, originTexture.height, TextureFormat.RGBAFloat, false);
         Color color = new Color(0f, 0f, 0f, 1f);
         pixels = originTexture.GetPixels();
         count = 0;
@@ -1567,7 +1588,7 @@ public class ScratchCanvasStatus : MonoBehaviour
         Debug.Log("半径: " + Mathf.Pow(brushSize, 2));
     }
 
-	private void FixedUpdate()
+	private void LateUpdate()
 	{
         if (Input.GetKeyDown(KeyCode.A))
 		{

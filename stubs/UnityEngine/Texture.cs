@@ -6,7 +6,7 @@ namespace UnityEngine
     public enum TextureFormat
     {
         RGBA32 = 4,
-        RGB565 = 7
+        RGBAFloat = 20
     }
 
     public enum FilterMode
@@ -81,9 +81,9 @@ namespace UnityEngine
 
         Color Stored(Color c)
         {
-            if (format == TextureFormat.RGB565)
+            if (format == TextureFormat.RGBAFloat)
             {
-                return new Color(Step(c.r, 31), Step(c.g, 63), Step(c.b, 31), 1f);
+                return c;
             }
             return new Color(Step(c.r, 255), Step(c.g, 255), Step(c.b, 255), Step(c.a, 255));
         }

@@ -896,7 +896,7 @@ public class TimeManager : MonoBehaviour
             color_a += 25.0f;
             color_a = Mathf.Clamp(color_a, 0.0f, 255.0f);
 
-            totalDistanceText.color = new Color(10.0f, 10.0f, 10.0f, color_a);
+            totalDistanceText.color = new Color(10.0f, 10.0f, 10.0f, color_a / 255.0f);
 
             yield return new WaitForSeconds(0.1f);
             if (color_a == 255.0f) break;

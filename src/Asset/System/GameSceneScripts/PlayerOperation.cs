@@ -806,7 +806,7 @@ public class PlayerOperation : MonoBehaviour
     }
 
     //デバッグ用
-    private void FixedUpdate()
+    private void LateUpdate()
     {
         if (Input.GetKeyDown(KeyCode.H))
         {

@@ -710,7 +710,7 @@ public class VariableScripts : MonoBehaviour
         }
 
         // 色データの検証用
-        if (Input.GetKeyDown(KeyCode.G))
+        if (Input.GetKeyDown(KeyCode.G) && PhotonNetwork.room != null)
         {
             Hashtable room_inf = PhotonNetwork.room.CustomProperties;
 
@@ -1374,7 +1374,7 @@ public class VariableScripts : MonoBehaviour
     [PunRPC]
     public void MakeEffect(Vector3 pos)
     {
-        GameObject a = new GameObject();
+        GameObject a;
         if (PhotonNetwork.connected)
         {
             a = PhotonNetwork.Instantiate("SparkParticle", pos, Quaternion.identity, 0);
@@ -1761,9 +1761,9 @@ public class VariableScripts : MonoBehaviour
 
     // true:開始直後かどうか
     bool FirstContact_bool;
-    private void FixedUpdate()
+    private void LateUpdate()
     {
-        if (Input.GetKeyDown(KeyCode.F))
+        if (Input.GetKeyDown(KeyCode.F) && PhotonNetwork.room != null)
         {
             Hashtable room_inf = PhotonNetwork.room.CustomProperties;
             var a = (float)room_inf[PLAYER_INK_COLOR_R_1P];
@@ -1785,7 +1785,7 @@ public class VariableScripts : MonoBehaviour
             Debug.Log("2P_Name:" + (string)room_inf[KEY_PLAYERNAME_2P]);
             Debug.Log("My_Name:" + MyName);
         }
-        if (Input.GetKeyDown(KeyCode.G))
+        if (Input.GetKeyDown(KeyCode.G) && PhotonNetwork.room != null)
         {
             Hashtable room_inf = PhotonNetwork.room.CustomProperties;
             var a = (int)room_inf[PLAYER_TYPE_STATE_1P];

@@ -456,7 +456,7 @@ public class PaintShapeManager : MonoBehaviour
                 Debug.Log("2Pから1Pへ");
                 isMaster = true;
             }
-            else
+            else if (isMaster)
             {
                 Debug.Log("1P継続");
                 //名前削除
