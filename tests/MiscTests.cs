@@ -132,6 +132,7 @@ public class MiscTests : GameTest, IDisposable
         Run("remote join Bob", "remote voice Bob on", "wait 1.5");
         Assert.Equal(On(2) + " speaker ", Voice("2P"));
         Assert.Equal(0.1f, GameObject.Find("SoundObjects/BGMObject").GetComponent<AudioSource>().volume, 3);
+        Assert.True(Object.FindObjectOfType<VoiceChatManager>().VoiceChatStates_S());
 
         Run("click Canvas/VoiceChatBtn_1P");
         Assert.Equal(Off + " silencer You", Voice("1P"));

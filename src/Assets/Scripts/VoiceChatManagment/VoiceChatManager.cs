@@ -25,7 +25,7 @@ public class VoiceChatManager : MonoBehaviour {
         
         m_photonView = GetComponent<PhotonView>();
 
-        isMaster = false;
+        isMaster = PhotonNetwork.isMasterClient;
         voiceEnabled_First = false;
         voiceEnabled_Second = false;
         voiceObjectCreated_First = false;
@@ -39,7 +39,7 @@ public class VoiceChatManager : MonoBehaviour {
     
     void Update () {
         
-        if(count < 2 && count != voiceChatObjectList.Length) {
+        if(count < 2 && count != GameObject.FindGameObjectsWithTag("VoiceObject").Length) {
             voiceChatObjectList = GameObject.FindGameObjectsWithTag("VoiceObject");
             count = voiceChatObjectList.Length;
             GetVoiceObject();
@@ -121,8 +121,8 @@ public class VoiceChatManager : MonoBehaviour {
     
 
     private void GetVoiceObject() {
-        voiceChatObject_First = new GameObject();
-        voiceChatObject_Second = new GameObject();
+        voiceChatObject_First = null;
+        voiceChatObject_Second = null;
         voiceChatObjectList = GameObject.FindGameObjectsWithTag("VoiceObject");
         if(voiceChatObjectList.Length == 1) {
             Debug.Log("VoiceChatのPlayerIDは " + voiceChatObjectList[0].GetComponent<PhotonView>().PlayerId + " です。");
