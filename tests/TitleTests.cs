@@ -254,6 +254,9 @@ public class TitleTests : GameTest
         Run("wait 0.1");
         Assert.Equal("Canvas/Rooms/Room01: hidden colour " + Color.white, Show("Canvas/Rooms/Room01"));
         Assert.Equal("Canvas/SoloButton: shown colour " + Color.white, Show("Canvas/SoloButton"));
+        // After the failed join, an empty room is made as its first player.
+        Run("click Canvas/MultiButton", "click Canvas/Rooms/Room01");
+        Assert.Equal(VariableScripts.PLAYER_ATTRIBUTE_PLAYER, PhotonNetwork.playerName);
         Assert.Empty(Engine.Errors);
     }
 

@@ -177,12 +177,12 @@ public class TitleManager : Photon.MonoBehaviour
 
         UnityEngine.Networking.UnityWebRequest www = UnityEngine.Networking.UnityWebRequest.Post(url, form);
 
+        yield return www.Send();
+
         if (www.error != null)
         {
             UnityEngine.Debug.Log("error : " + www.error);
         }
-
-        yield return www.Send();
 
         url = "https://www.stats-host.example/eyemot/version/3dx_00.ver";
 
@@ -918,6 +918,8 @@ public class TitleManager : Photon.MonoBehaviour
         foreach (GameObject go in joinBtnObjects)
         {
             go.SetActive(true);
+            go.GetComponent<Button>().interactable = true;
+            go.GetComponent<Image>().color = EMPTYCOLOR;
         }
         RePaintExplainObj.SetActive(false);
         joinBtnObjects[1].GetComponent<Button>().interactable = false;
@@ -938,6 +940,8 @@ public class TitleManager : Photon.MonoBehaviour
         foreach (GameObject go in joinBtnObjects)
         {
             go.SetActive(true);
+            go.GetComponent<Button>().interactable = true;
+            go.GetComponent<Image>().color = EMPTYCOLOR;
         }
         joinBtnObjects[0].GetComponent<Button>().interactable = false;
         joinBtnObjects[0].GetComponent<Image>().color = NOTENTERCOLOR;
@@ -986,6 +990,11 @@ public class TitleManager : Photon.MonoBehaviour
     private void OnPhotonJoinRoomFailed()
     {
         UnityEngine.Debug.Log("Room cannot connect.");
+        joinRoom_bool = false;
+        foreach (GameObject go in joinBtnObjects)
+        {
+            go.GetComponent<PlayerAttributeSettingBtn>().joinGame_bool = false;
+        }
         ErrorText_RoomNotFound.SetActive(true);
         ClickedJoinBackBtn();
     }
