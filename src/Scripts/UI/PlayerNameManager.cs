@@ -19,6 +19,8 @@ public class PlayerNameManager : MonoBehaviour
             NetworkInterface[] interfaces = NetworkInterface.GetAllNetworkInterfaces();
             foreach (NetworkInterface i in interfaces)
             {
+                if (i.OperationalStatus != OperationalStatus.Up || i.NetworkInterfaceType == NetworkInterfaceType.Loopback)
+                    continue;
                 //ネットワークインターフェイスのプロパティ情報を取得
                 IPInterfaceProperties ip_inf = i.GetIPProperties();
                 //IP情報を取得
@@ -88,14 +90,14 @@ public class PlayerNameManager : MonoBehaviour
 		if (_text == "")
         {
             if(!onlyAwake_bool)
-                _text = _defaultMode[r] + "_" + ip[3];
+                _text = _defaultMode[r] + "_" + ip[ip.Length - 1];
             else
                 _text = VariableScripts.DefaultName;
         }
 
         if(!onlyAwake_bool)
         {
-            VariableScripts.DefaultName = _defaultMode[r] + "_" + ip[3];
+            VariableScripts.DefaultName = _defaultMode[r] + "_" + ip[ip.Length - 1];
             onlyAwake_bool = true;
         }
             playerNameText.text = _text;
