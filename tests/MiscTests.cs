@@ -100,6 +100,10 @@ public class MiscTests : GameTest, IDisposable
         Assert.Equal("Canvas/NoticeText: hidden text \"Notice\"", Show("Canvas/NoticeText"));
         Run("wait 1");
         Assert.True(Vector3.Distance(new Vector3(10, 5, 0), moved.position) < 1e-3f, moved.position.ToString());
+        // Shown again, it hides again after three seconds.
+        Host.Find("Canvas/NoticeText").SetActive(true);
+        Run("wait 3.1");
+        Assert.Equal("Canvas/NoticeText: hidden text \"Notice\"", Show("Canvas/NoticeText"));
         Assert.Empty(Engine.Errors);
     }
 

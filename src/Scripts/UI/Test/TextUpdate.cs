@@ -32,7 +32,7 @@ public class TextUpdate : MonoBehaviour
     }
     private void OnDisable()
     {
-        this.enabled= false;
+        enable = false;
         time = 0;
     }
 }
