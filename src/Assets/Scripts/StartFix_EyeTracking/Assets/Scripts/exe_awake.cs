@@ -88,11 +88,13 @@ public class exe_awake : MonoBehaviour
     {
         if (null != cmdprocess)
         {
+            cmdprocess.Exited -= cmdprocess_Exited;
             cmdprocess.StandardInput.WriteLine("exit");
 
-            cmdprocess.WaitForExit(1500);
-
-            cmdprocess?.Kill();
+            if (!cmdprocess.WaitForExit(1500))
+            {
+                cmdprocess?.Kill();
+            }
 
             cmdprocess?.Dispose();
             cmdprocess = null;
@@ -104,13 +106,13 @@ public class exe_awake : MonoBehaviour
         //ボタンを押したら、マウスでPCを操作できるかどうか(exeからの返信待ちなし) 
         if (X_Push == false)
         {
-            cmdprocess.StandardInput.WriteLine("mouse_on");
+            cmdprocess?.StandardInput.WriteLine("mouse_on");
             X_Push = true;
         }
 
         else if (X_Push == true)
         {
-            cmdprocess.StandardInput.WriteLine("mouse_off");
+            cmdprocess?.StandardInput.WriteLine("mouse_off");
             X_Push = false;
         }
 
