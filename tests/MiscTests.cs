@@ -100,6 +100,10 @@ public class MiscTests : GameTest, IDisposable
         Assert.Equal("Canvas/NoticeText: hidden text \"Notice\"", Show("Canvas/NoticeText"));
         Run("wait 1");
         Assert.True(Vector3.Distance(new Vector3(10, 5, 0), moved.position) < 1e-3f, moved.position.ToString());
+        // Shown again, it hides again after three seconds.
+        Host.Find("Canvas/NoticeText").SetActive(true);
+        Run("wait 3.1");
+        Assert.Equal("Canvas/NoticeText: hidden text \"Notice\"", Show("Canvas/NoticeText"));
         Assert.Empty(Engine.Errors);
     }
 
@@ -132,6 +136,7 @@ public class MiscTests : GameTest, IDisposable
         Run("remote join Bob", "remote voice Bob on", "wait 1.5");
         Assert.Equal(On(2) + " speaker ", Voice("2P"));
         Assert.Equal(0.1f, GameObject.Find("SoundObjects/BGMObject").GetComponent<AudioSource>().volume, 3);
+        Assert.True(Object.FindObjectOfType<VoiceChatManager>().VoiceChatStates_S());
 
         Run("click Canvas/VoiceChatBtn_1P");
         Assert.Equal(Off + " silencer You", Voice("1P"));
