@@ -21,7 +21,7 @@ namespace UnityEngine.Networking
         public string text => "";
     }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : System.IDisposable
     {
         public string error { get; private set; }
         public long responseCode { get; private set; }
@@ -37,6 +37,10 @@ namespace UnityEngine.Networking
             error = "Cannot connect to destination host";
             responseCode = 0;
             return new AsyncOperation();
+        }
+
+        public void Dispose()
+        {
         }
     }
 }

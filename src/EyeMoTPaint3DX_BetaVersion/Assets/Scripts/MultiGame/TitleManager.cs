@@ -183,6 +183,7 @@ public class TitleManager : Photon.MonoBehaviour
         {
             UnityEngine.Debug.Log("error : " + www.error);
         }
+        www.Dispose();
 
         url = "https://www.stats-host.example/eyemot/version/3dx_00.ver";
 
@@ -193,6 +194,7 @@ public class TitleManager : Photon.MonoBehaviour
         var responseCode = request.responseCode;
 
         UnityEngine.Debug.Log("request : " + request.downloadHandler.text.ToString());
+        request.Dispose();
 
         yourselfDisconnected_bool = false;
 
