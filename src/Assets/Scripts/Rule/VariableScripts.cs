@@ -90,7 +90,7 @@ public class VariableScripts : MonoBehaviour
     public static bool ImCPU;
 
     // カラーセット(1P/2P)
-    public static Color[,] ColorSets = new Color[7, 2];
+    public static Color[,] ColorSets = new Color[MAXCOLORLANGE, 2];
 
     // 通信できているか
     public static bool CommunicationFlag;
