@@ -1374,16 +1374,16 @@ public class VariableScripts : MonoBehaviour
     [PunRPC]
     public void MakeEffect(Vector3 pos)
     {
-        GameObject a;
+        GameObject effect;
         if (PhotonNetwork.connected)
         {
-            a = PhotonNetwork.Instantiate("SparkParticle", pos, Quaternion.identity, 0);
+            effect = PhotonNetwork.Instantiate("SparkParticle", pos, Quaternion.identity, 0);
         }
         else
         {
-            a = Instantiate(sparkEffect, pos, Quaternion.identity);
+            effect = Instantiate(sparkEffect, pos, Quaternion.identity);
         }
-        a.transform.eulerAngles = new Vector3(90, 0, 0);
+        effect.transform.eulerAngles = new Vector3(90, 0, 0);
     }
 
     [PunRPC]
