@@ -1766,15 +1766,15 @@ public class VariableScripts : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.F) && PhotonNetwork.room != null)
         {
             Hashtable room_inf = PhotonNetwork.room.CustomProperties;
-            var a = (float)room_inf[PLAYER_INK_COLOR_R_1P];
-            var b = (float)room_inf[PLAYER_INK_COLOR_G_1P];
-            var c = (float)room_inf[PLAYER_INK_COLOR_B_1P];
-            Debug.Log("room_inf_1P::" + a.ToString() + ":" + b.ToString() + ":" + c.ToString());
+            var r = (float)room_inf[PLAYER_INK_COLOR_R_1P];
+            var g = (float)room_inf[PLAYER_INK_COLOR_G_1P];
+            var b = (float)room_inf[PLAYER_INK_COLOR_B_1P];
+            Debug.Log("room_inf_1P::" + r.ToString() + ":" + g.ToString() + ":" + b.ToString());
 
-            a = (float)room_inf[PLAYER_INK_COLOR_R_2P];
-            b = (float)room_inf[PLAYER_INK_COLOR_G_2P];
-            c = (float)room_inf[PLAYER_INK_COLOR_B_2P];
-            Debug.Log("room_inf_2P::" + a.ToString() + ":" + b.ToString() + ":" + c.ToString());
+            r = (float)room_inf[PLAYER_INK_COLOR_R_2P];
+            g = (float)room_inf[PLAYER_INK_COLOR_G_2P];
+            b = (float)room_inf[PLAYER_INK_COLOR_B_2P];
+            Debug.Log("room_inf_2P::" + r.ToString() + ":" + g.ToString() + ":" + b.ToString());
 
             Debug.Log("MyID:" + m_photonView.PlayerId.ToString() + " MasterID:" + PhotonNetwork.masterClient.ID.ToString());
             foreach (PhotonPlayer p in PhotonNetwork.playerList)
@@ -1788,10 +1788,10 @@ public class VariableScripts : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.G) && PhotonNetwork.room != null)
         {
             Hashtable room_inf = PhotonNetwork.room.CustomProperties;
-            var a = (int)room_inf[PLAYER_TYPE_STATE_1P];
-            Debug.Log("PlayerTypeState1P:" + a.ToString());
-            var b = (int)room_inf[PLAYER_TYPE_STATE_2P];
-            Debug.Log("PlayerTypeState2P:" + b.ToString());
+            var typeState1P = (int)room_inf[PLAYER_TYPE_STATE_1P];
+            Debug.Log("PlayerTypeState1P:" + typeState1P.ToString());
+            var typeState2P = (int)room_inf[PLAYER_TYPE_STATE_2P];
+            Debug.Log("PlayerTypeState2P:" + typeState2P.ToString());
             Debug.Log("ColorState1p:"+ (string)room_inf[PLAYER_INK_COLOR_NAME_1P]);
         }
     }
