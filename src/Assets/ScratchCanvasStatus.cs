@@ -543,7 +543,7 @@ public class ScratchCanvasStatus : MonoBehaviour
     {
 
         bool judge = false;
-        int length = 1;
+        int length = LERPNUM;
         for (int i = 0; i < length + 1; i++)
         {
             Vector2 lerp = Vector2.Lerp(p, q, (i * (1.0f / length)));
@@ -557,7 +557,7 @@ public class ScratchCanvasStatus : MonoBehaviour
     {
 
         bool judge = false;
-        int length = 1;
+        int length = LERPNUM;
         for (int i = 0; i < length + 1; i++)
         {
             Vector2 lerp = Vector2.Lerp(p, q, (i * (1.0f / length)));
@@ -571,7 +571,7 @@ public class ScratchCanvasStatus : MonoBehaviour
     {
 
         bool judge = false;
-        int length = 1;
+        int length = LERPNUM;
         for (int i = 0; i < length + 1; i++)
         {
             Vector2 lerp = Vector2.Lerp(p, q, (i * (1.0f / length)));
