@@ -98,7 +98,7 @@ public class ScratchCanvasStatus : MonoBehaviour
         int blackCount = 0;
 
         //背景変更を行うとき用のシーン番号取得
-        int num = SceneManager.GetActiveScene().buildIndex;
+        int sceneNum = SceneManager.GetActiveScene().buildIndex;
 
         //フィールド生成前の背景色設定
         if (OptionManager.FieldColor == Color.white)
@@ -122,11 +122,11 @@ public class ScratchCanvasStatus : MonoBehaviour
             fieldColor = OptionManager.FieldColor;
             lineColor = Color.black;
             Debug.Log("UserSettingColor" + OptionManager.FieldColor);
-            Debug.Log("SceneNum" + num);
+            Debug.Log("SceneNum" + sceneNum);
         }
 
         //黒
-        switch (num)
+        switch (sceneNum)
         {
             //紙の上の歌舞伎
             case 1:
@@ -1328,7 +1328,7 @@ public class ScratchCanvasStatus : MonoBehaviour
         int blackCount = 0;
 
         //背景変更を行うとき用のシーン番号取得
-        int num = SceneManager.GetActiveScene().buildIndex;
+        int sceneNum = SceneManager.GetActiveScene().buildIndex;
 
         //フィールド生成前の背景色設定
         if (OptionManager.FieldColor == Color.white)
@@ -1352,11 +1352,11 @@ public class ScratchCanvasStatus : MonoBehaviour
             fieldColor = OptionManager.FieldColor;
             lineColor = Color.black;
             Debug.Log("UserSettingColor" + OptionManager.FieldColor);
-            Debug.Log("SceneNum" + num);
+            Debug.Log("SceneNum" + sceneNum);
         }
 
         //黒
-        switch (num)
+        switch (sceneNum)
         {
             //紙の上の歌舞伎
             case 1:
