@@ -646,13 +646,13 @@ public class TitleManager : Photon.MonoBehaviour
     {
         selectSE.Play();
         Dictionary<string, int> temp_roomAllName = new Dictionary<string, int>();
-        Dictionary<string, string> temp_roomAllName2 = new Dictionary<string, string>();
+        Dictionary<string, string> temp_secondPlayer_roomAllName = new Dictionary<string, string>();
         int tempJoinRoomInt = 0;
         RoomInfo SelectedRoomInfo = null;
         foreach (RoomInfo r in PhotonNetwork.GetRoomList())
         {
             temp_roomAllName.Add(r.Name, r.PlayerCount);
-            temp_roomAllName2.Add(r.Name, (string)r.CustomProperties[VariableScripts.KEY_PLAYERNAME_2P]);
+            temp_secondPlayer_roomAllName.Add(r.Name, (string)r.CustomProperties[VariableScripts.KEY_PLAYERNAME_2P]);
             if (r.Name == roomName)
             {
                 SelectedRoomInfo = r;
@@ -669,7 +669,7 @@ public class TitleManager : Photon.MonoBehaviour
 
         if (tempJoinRoomInt > 0)
         {
-            if (temp_roomAllName2[roomName] == "")
+            if (temp_secondPlayer_roomAllName[roomName] == "")
             {
                 if (SelectedRoomInfo != null)
                 {
@@ -770,12 +770,12 @@ public class TitleManager : Photon.MonoBehaviour
     {
         selectSE.Play();
         Dictionary<string, int> temp_roomAllName = new Dictionary<string, int>();
-        Dictionary<string, string> temp_roomAllName2 = new Dictionary<string, string>();
+        Dictionary<string, string> temp_secondPlayer_roomAllName = new Dictionary<string, string>();
         int tempJoinRoomInt = 0;
         foreach (RoomInfo r in PhotonNetwork.GetRoomList())
         {
             temp_roomAllName.Add(r.Name, r.PlayerCount);
-            temp_roomAllName2.Add(r.Name, (string)r.CustomProperties[VariableScripts.KEY_PLAYERNAME_2P]);
+            temp_secondPlayer_roomAllName.Add(r.Name, (string)r.CustomProperties[VariableScripts.KEY_PLAYERNAME_2P]);
         }
 
         foreach (string s in temp_roomAllName.Keys)
@@ -790,7 +790,7 @@ public class TitleManager : Photon.MonoBehaviour
         //一応確認するように拡張させて確認する。
         if (tempJoinRoomInt > 0)
         {
-            if (temp_roomAllName2[roomName] == "")
+            if (temp_secondPlayer_roomAllName[roomName] == "")
             {
                 if (temp_roomAllName[roomName] < 19)
                 {
@@ -1004,8 +1004,8 @@ public class TitleManager : Photon.MonoBehaviour
     {
         UnityEngine.Debug.Log("OnReceivedRoomListUpdate");
         Dictionary<string, int> temp_roomAllName = new Dictionary<string, int>();
-        Dictionary<string, string> temp_roomAllName2 = new Dictionary<string, string>();
-        Dictionary<string, string> temp_roomAllName3 = new Dictionary<string, string>();
+        Dictionary<string, string> temp_firstPlayer_roomAllName = new Dictionary<string, string>();
+        Dictionary<string, string> temp_secondPlayer_roomAllName = new Dictionary<string, string>();
         Dictionary<string, int> temp_modeSelect_roomAllName = new Dictionary<string, int>();
         List<Image> temp_roomBtnImages = new List<Image>(roomBtnImages);
         List<Button> temp_roomBtn = new List<Button>(roomBtn);
@@ -1025,8 +1025,8 @@ public class TitleManager : Photon.MonoBehaviour
         foreach (RoomInfo r in PhotonNetwork.GetRoomList())
         {
             temp_roomAllName.Add(r.Name, r.PlayerCount);
-            temp_roomAllName2.Add(r.Name, (string)r.CustomProperties[VariableScripts.KEY_PLAYERNAME_1P]);
-            temp_roomAllName3.Add(r.Name, (string)r.CustomProperties[VariableScripts.KEY_PLAYERNAME_2P]);
+            temp_firstPlayer_roomAllName.Add(r.Name, (string)r.CustomProperties[VariableScripts.KEY_PLAYERNAME_1P]);
+            temp_secondPlayer_roomAllName.Add(r.Name, (string)r.CustomProperties[VariableScripts.KEY_PLAYERNAME_2P]);
             temp_modeSelect_roomAllName.Add(r.Name, (int)r.CustomProperties[VariableScripts.KEY_SCENECODE]);
             UnityEngine.Debug.Log("FirstPlayer_A : " + (string)r.CustomProperties[VariableScripts.KEY_PLAYERNAME_1P]);
             UnityEngine.Debug.Log("SecondPlayer_A : " + (string)r.CustomProperties[VariableScripts.KEY_PLAYERNAME_2P]);
@@ -1038,9 +1038,9 @@ public class TitleManager : Photon.MonoBehaviour
             {
                 case "Room01":
                     var temp1 = 0;
-                    roomBtnPlayerNameFirstText[temp1].text = temp_roomAllName2[s];
-                    roomBtnPlayerNameSecondText[temp1].text = temp_roomAllName3[s];
-                    UnityEngine.Debug.Log("roomUpdate\n1P : " + temp_roomAllName2[s] + "\n2P : " + temp_roomAllName3[s]);
+                    roomBtnPlayerNameFirstText[temp1].text = temp_firstPlayer_roomAllName[s];
+                    roomBtnPlayerNameSecondText[temp1].text = temp_secondPlayer_roomAllName[s];
+                    UnityEngine.Debug.Log("roomUpdate\n1P : " + temp_firstPlayer_roomAllName[s] + "\n2P : " + temp_secondPlayer_roomAllName[s]);
 
                     for (int j = 0; j < modeImages_list[temp1].Length; j++)
                     {
@@ -1109,8 +1109,8 @@ public class TitleManager : Photon.MonoBehaviour
                 case "Room02":
 
                     var temp2 = 1;
-                    roomBtnPlayerNameFirstText[temp2].text = temp_roomAllName2[s];
-                    roomBtnPlayerNameSecondText[temp2].text = temp_roomAllName3[s];
+                    roomBtnPlayerNameFirstText[temp2].text = temp_firstPlayer_roomAllName[s];
+                    roomBtnPlayerNameSecondText[temp2].text = temp_secondPlayer_roomAllName[s];
 
                     for (int j = 0; j < modeImages_list[temp2].Length; j++)
                     {
@@ -1173,8 +1173,8 @@ public class TitleManager : Photon.MonoBehaviour
                 case "Room03":
 
                     var temp3 = 2;
-                    roomBtnPlayerNameFirstText[temp3].text = temp_roomAllName2[s];
-                    roomBtnPlayerNameSecondText[temp3].text = temp_roomAllName3[s];
+                    roomBtnPlayerNameFirstText[temp3].text = temp_firstPlayer_roomAllName[s];
+                    roomBtnPlayerNameSecondText[temp3].text = temp_secondPlayer_roomAllName[s];
 
 
                     for (int j = 0; j < modeImages_list[temp3].Length; j++)
@@ -1238,8 +1238,8 @@ public class TitleManager : Photon.MonoBehaviour
                 case "Room04":
 
                     var temp4 = 3;
-                    roomBtnPlayerNameFirstText[temp4].text = temp_roomAllName2[s];
-                    roomBtnPlayerNameSecondText[temp4].text = temp_roomAllName3[s];
+                    roomBtnPlayerNameFirstText[temp4].text = temp_firstPlayer_roomAllName[s];
+                    roomBtnPlayerNameSecondText[temp4].text = temp_secondPlayer_roomAllName[s];
 
 
                     for (int j = 0; j < modeImages_list[temp4].Length; j++)
@@ -1302,8 +1302,8 @@ public class TitleManager : Photon.MonoBehaviour
                     break;
                 case "Room05":
                     var temp5 = 4;
-                    roomBtnPlayerNameFirstText[temp5].text = temp_roomAllName2[s];
-                    roomBtnPlayerNameSecondText[temp5].text = temp_roomAllName3[s];
+                    roomBtnPlayerNameFirstText[temp5].text = temp_firstPlayer_roomAllName[s];
+                    roomBtnPlayerNameSecondText[temp5].text = temp_secondPlayer_roomAllName[s];
 
 
                     for (int j = 0; j < modeImages_list[temp5].Length; j++)
@@ -1366,8 +1366,8 @@ public class TitleManager : Photon.MonoBehaviour
                 case "Room06":
 
                     var temp6 = 5;
-                    roomBtnPlayerNameFirstText[temp6].text = temp_roomAllName2[s];
-                    roomBtnPlayerNameSecondText[temp6].text = temp_roomAllName3[s];
+                    roomBtnPlayerNameFirstText[temp6].text = temp_firstPlayer_roomAllName[s];
+                    roomBtnPlayerNameSecondText[temp6].text = temp_secondPlayer_roomAllName[s];
 
 
                     for (int j = 0; j < modeImages_list[temp6].Length; j++)
