@@ -362,7 +362,7 @@ public class Solo_PlayerOperation : MonoBehaviour {
                     }
                     isSwitchMove = true;
                     activeTargetPos = transform.position;
-                    float randomXmin = -8.0f - activeTargetPos.x;
+                    float randomXmin = MIN_X - activeTargetPos.x;
                     float randomXmax = MAX_X - activeTargetPos.x;
                     float randomZmin = MIN_Z - activeTargetPos.z;
                     float randomZmax = MAX_Z - activeTargetPos.z;
@@ -404,7 +404,7 @@ public class Solo_PlayerOperation : MonoBehaviour {
 
                     Vector3 newPos = transform.position;
 
-                    float randomXmin = -8.0f - newPos.x;
+                    float randomXmin = MIN_X - newPos.x;
                     float randomXmax = MAX_X - newPos.x;
                     float randomZmin = MIN_Z - newPos.z;
                     float randomZmax = MAX_Z - newPos.z;
@@ -649,7 +649,7 @@ public class Solo_PlayerOperation : MonoBehaviour {
      */
     void OnTriggerStay (Collider other) {
 
-        if (other.gameObject.tag == "HealObject" && thisPowerSlider.value < 100 && VariableScripts.CountDown_bool == false) {
+        if (other.gameObject.tag == "HealObject" && thisPowerSlider.value < MAXPOWER && VariableScripts.CountDown_bool == false) {
             
             stayHealPos_bool = true;
             
