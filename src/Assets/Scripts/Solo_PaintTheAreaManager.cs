@@ -95,9 +95,9 @@ public class Solo_PaintTheAreaManager : MonoBehaviour
         solo_PlayerStatus_list = new List<Solo_PlayerStatus>();
         Scene scene = SceneManager.GetSceneByBuildIndex(SceneManager.GetActiveScene().buildIndex);
         scene.GetRootGameObjects();
-        System.Object[] player_2 = FindObjectsOfType(typeof(Solo_PlayerStatus));
-        foreach(Solo_PlayerStatus p in player_2){
-            solo_PlayerStatus_list.Add((Solo_PlayerStatus)p);
+        System.Object[] solo_PlayerStatus_arr = FindObjectsOfType(typeof(Solo_PlayerStatus));
+        foreach(Solo_PlayerStatus p in solo_PlayerStatus_arr){
+            solo_PlayerStatus_list.Add(p);
         }
     }
 
