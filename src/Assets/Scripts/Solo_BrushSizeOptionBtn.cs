@@ -7,7 +7,7 @@ public class Solo_BrushSizeOptionBtn : MonoBehaviour
     private const int BTNNUM = 3;
 
     //ここがリング化ポイント
-    private const float BrushSize_2P= 0.5f;//SS
+    private const float BRUSHSIZE_S= 0.5f;//SS
     private const float BRUSHSIZE_M = 0.75f;
     private const float BRUSHSIZE_L = 1f;//M
 
@@ -50,7 +50,7 @@ public class Solo_BrushSizeOptionBtn : MonoBehaviour
         {
             //リング化　追記　フラグ
             case 0.5f:
-                BtnImageChange(BrushSize_2P, true);
+                BtnImageChange(BRUSHSIZE_S, true);
                 break;
             case 0.75f:
                 BtnImageChange(0.75f, true);
@@ -72,7 +72,7 @@ public class Solo_BrushSizeOptionBtn : MonoBehaviour
         {
             //リング化　追記　フラグ
             case 0.5f:
-                BtnImageChange(BrushSize_2P, false); 
+                BtnImageChange(BRUSHSIZE_S, false); 
                 break;
             case 0.75f:
                 BtnImageChange(0.75f, false);
