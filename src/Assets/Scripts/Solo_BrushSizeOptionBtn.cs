@@ -49,21 +49,21 @@ public class Solo_BrushSizeOptionBtn : MonoBehaviour
         switch (VariableScripts.BrushSize_1P)
         {
             //リング化　追記　フラグ
-            case 0.5f:
+            case BRUSHSIZE_S:
                 BtnImageChange(BRUSHSIZE_S, true);
                 break;
-            case 0.75f:
-                BtnImageChange(0.75f, true);
+            case BRUSHSIZE_M:
+                BtnImageChange(BRUSHSIZE_M, true);
                 break;
-            case 1f:
-                BtnImageChange(1f, true);
+            case BRUSHSIZE_L:
+                BtnImageChange(BRUSHSIZE_L, true);
                 break;
             //リング化　追記　フラグ終わり
-            case 1.25f:
-                BtnImageChange(1.25f, true);
+            case BRUSHSIZE_2L:
+                BtnImageChange(BRUSHSIZE_2L, true);
                 break;
-            case 1.5f:
-                BtnImageChange(1.5f, true);
+            case BRUSHSIZE_3L:
+                BtnImageChange(BRUSHSIZE_3L, true);
                 break;
             default:
                 break;
@@ -71,21 +71,21 @@ public class Solo_BrushSizeOptionBtn : MonoBehaviour
         switch (VariableScripts.BrushSize_2P)
         {
             //リング化　追記　フラグ
-            case 0.5f:
+            case BRUSHSIZE_S:
                 BtnImageChange(BRUSHSIZE_S, false); 
                 break;
-            case 0.75f:
-                BtnImageChange(0.75f, false);
+            case BRUSHSIZE_M:
+                BtnImageChange(BRUSHSIZE_M, false);
                 break;
-            case 1f:
-                BtnImageChange(1f, false);
+            case BRUSHSIZE_L:
+                BtnImageChange(BRUSHSIZE_L, false);
                 break;
             //リング化　追記　フラグ終わり
-            case 1.25f:
-                BtnImageChange(1.25f, false);
+            case BRUSHSIZE_2L:
+                BtnImageChange(BRUSHSIZE_2L, false);
                 break;
-            case 1.5f:
-                BtnImageChange(1.5f, false);
+            case BRUSHSIZE_3L:
+                BtnImageChange(BRUSHSIZE_3L, false);
                 break;
             default:
                 break;
@@ -123,7 +123,7 @@ public class Solo_BrushSizeOptionBtn : MonoBehaviour
         //リング化　追記　フラグ
         switch (brushSize)
         {
-            case 0.5f:
+            case BRUSHSIZE_S:
                 if (imPlayer)
                 {
                     btnImageList[0].color = color_F;
@@ -141,7 +141,7 @@ public class Solo_BrushSizeOptionBtn : MonoBehaviour
                     btnImageList[9].color = offColor;
                 }
                 break;
-            case 0.75f:
+            case BRUSHSIZE_M:
                 if (imPlayer)
                 {
                     btnImageList[0].color = offColor;
@@ -159,7 +159,7 @@ public class Solo_BrushSizeOptionBtn : MonoBehaviour
                     btnImageList[9].color = offColor;
                 }
                 break;
-            case 1f:
+            case BRUSHSIZE_L:
                 if (imPlayer)
                 {
                     btnImageList[0].color = offColor;
@@ -184,7 +184,7 @@ public class Solo_BrushSizeOptionBtn : MonoBehaviour
 
         switch (brushSize)
         {
-            case 1.25f:
+            case BRUSHSIZE_2L:
                 if (imPlayer)
                 {
                     btnImageList[0].color = offColor;
@@ -202,7 +202,7 @@ public class Solo_BrushSizeOptionBtn : MonoBehaviour
                     btnImageList[9].color = offColor;
                 }
                 break;
-            case 1.5f:
+            case BRUSHSIZE_3L:
                 if (imPlayer)
                 {
                     btnImageList[0].color = offColor;
