@@ -142,7 +142,7 @@ public class TimeManager_NotPaintTheAreaMode : MonoBehaviour
                 case 3:
                     //白評価式
                     float fin_wp = VariableScripts.MaxPixel / 2f;
-                    val = (float)1f * (VariableScripts.WhiteCounter_1P - VariableScripts.OtherCounter_1P) / fin_wp;
+                    val = 1f * (VariableScripts.WhiteCounter_1P - VariableScripts.OtherCounter_1P) / fin_wp;
                     Debug.Log("WhiteCount : " + VariableScripts.WhiteCounter_1P.ToString());
                     break;
             }
@@ -205,7 +205,7 @@ public class TimeManager_NotPaintTheAreaMode : MonoBehaviour
                 case 3:
                     //白評価式
                     float fin_wp = VariableScripts.MaxPixel * 0.5f;
-                    val = (float)1f * (VariableScripts.WhiteCounter_2P - VariableScripts.OtherCounter_2P) / fin_wp;
+                    val = 1f * (VariableScripts.WhiteCounter_2P - VariableScripts.OtherCounter_2P) / fin_wp;
                     Debug.Log("f : " + val.ToString());
                     Debug.Log("WS : " + VariableScripts.WhiteCounter_2P.ToString());
                     Debug.Log("OS : " + VariableScripts.OtherCounter_2P.ToString());
