@@ -102,9 +102,8 @@ public class PlayerOperation : MonoBehaviour
         healingReminderEffect_particle_list = new List<ParticleSystem>();
 
         // プレイヤーごとにカラー情報等を設定
-        Scene testScene = new Scene();
         sceneInfo = SceneManager.GetActiveScene();
-        testScene = SceneManager.GetSceneByBuildIndex(sceneInfo.buildIndex);
+        Scene testScene = SceneManager.GetSceneByBuildIndex(sceneInfo.buildIndex);
         GameObject[] sceneObjects = testScene.GetRootGameObjects();
         foreach (var input in sceneObjects)
         {
@@ -774,8 +773,7 @@ public class PlayerOperation : MonoBehaviour
                         ResetStatus();
                         break;
                     }
-                    PhotonView temp_photonview = collision.gameObject.GetComponent<PhotonView>();
-                    temp_photonview.RPC("DestroyFlag", PhotonTargets.MasterClient);
+                    collision.gameObject.GetComponent<PhotonView>().RPC("DestroyFlag", PhotonTargets.MasterClient);
                     //エフェクトオブジェクト生成
                     GameObject prefab_repaintEffectObj_obj = Instantiate(repaintEffectObject, Vector3.zero, Quaternion.identity);
                     prefab_repaintEffectObj_obj.transform.parent = gameObject.transform;
