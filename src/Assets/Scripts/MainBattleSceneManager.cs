@@ -189,8 +189,7 @@ public class MainBattleSceneManager : MonoBehaviour
     public void GetPlayerCube()
     {
         PlayerStatus = new List<PlayerStatus>();
-        Scene activeScene = new Scene();
-        activeScene = SceneManager.GetSceneByBuildIndex(SceneManager.GetActiveScene().buildIndex);
+        Scene activeScene = SceneManager.GetSceneByBuildIndex(SceneManager.GetActiveScene().buildIndex);
         foreach (var playerPrefabObj in activeScene.GetRootGameObjects())
         {
             if(playerPrefabObj.name == "PlayerCube(Clone)")
