@@ -589,24 +589,24 @@ public class MainBattleSceneManager : MonoBehaviour
     {
         ExitGames.Client.Photon.Hashtable roomObj = PhotonNetwork.room.CustomProperties;
 
-        string C1P = (string)roomObj[VariableScripts.KEY_PLAYERNAME_1P];        
-        string C2P = (string)roomObj[VariableScripts.KEY_PLAYERNAME_2P];
+        string playerName_1P = (string)roomObj[VariableScripts.KEY_PLAYERNAME_1P];        
+        string playerName_2P = (string)roomObj[VariableScripts.KEY_PLAYERNAME_2P];
 
-        int i1 = MAXDISPLAYNAME;     //表示するカスタムキー名の表示最大数
-        int i2 = MAXDISPLAYNAME;     //表示するカスタムキー名の表示最大数
+        int displayLength_1P = MAXDISPLAYNAME;     //表示するカスタムキー名の表示最大数
+        int displayLength_2P = MAXDISPLAYNAME;     //表示するカスタムキー名の表示最大数
 
-        if (C1P.Length < i1)
+        if (playerName_1P.Length < displayLength_1P)
         {
-            i1 = C1P.Length;
+            displayLength_1P = playerName_1P.Length;
         }
 
-        if (C2P.Length < i2)
+        if (playerName_2P.Length < displayLength_2P)
         {
-            i2 = C2P.Length;
+            displayLength_2P = playerName_2P.Length;
         }
 
-        mineText_1P.text = "- " + C1P.Substring(0, i1) + " -";
-        mineText_2P.text = "- " + C2P.Substring(0, i2) + " -";
+        mineText_1P.text = "- " + playerName_1P.Substring(0, displayLength_1P) + " -";
+        mineText_2P.text = "- " + playerName_2P.Substring(0, displayLength_2P) + " -";
     }
 
     /// <summary>
