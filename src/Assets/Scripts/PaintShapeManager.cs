@@ -119,9 +119,8 @@ public class PaintShapeManager : MonoBehaviour
     public void GetPlayerCube()
     {
         PlayerStatus = new List<PlayerStatus>();
-        Scene scene = new Scene();
         //シーンの取得
-        scene = SceneManager.GetSceneByBuildIndex(
+        Scene scene = SceneManager.GetSceneByBuildIndex(
            /*指定したいシーンがBuildSetting上に記録された番号*/
            SceneManager.GetActiveScene().buildIndex
            );
