@@ -124,21 +124,21 @@ public class PaintShapeManager : MonoBehaviour
            /*指定したいシーンがBuildSetting上に記録された番号*/
            SceneManager.GetActiveScene().buildIndex
            );
-        foreach (GameObject i in scene.GetRootGameObjects())
+        foreach (GameObject playerPrefabObj in scene.GetRootGameObjects())
         {
-            if (i.name == "PlayerCube(Clone)")
+            if (playerPrefabObj.name == "PlayerCube(Clone)")
             {
-                PlayerStatus.Add(i.GetComponent<PlayerStatus>());
-                if (i.GetComponent<PhotonView>().isMine && PhotonNetwork.playerName == VariableScripts.PLAYER_ATTRIBUTE_PLAYER)
+                PlayerStatus.Add(playerPrefabObj.GetComponent<PlayerStatus>());
+                if (playerPrefabObj.GetComponent<PhotonView>().isMine && PhotonNetwork.playerName == VariableScripts.PLAYER_ATTRIBUTE_PLAYER)
                 {
 
-                    switch (i.GetComponent<PhotonView>().PlayerId)
+                    switch (playerPrefabObj.GetComponent<PhotonView>().PlayerId)
                     {
                         case 1:
-                            myPlayerNum = i.GetComponent<PhotonView>().PlayerId;
+                            myPlayerNum = playerPrefabObj.GetComponent<PhotonView>().PlayerId;
                             break;
                         case 2:
-                            myPlayerNum = i.GetComponent<PhotonView>().PlayerId;
+                            myPlayerNum = playerPrefabObj.GetComponent<PhotonView>().PlayerId;
                             break;
                         default:
                             break;
@@ -235,15 +235,15 @@ public class PaintShapeManager : MonoBehaviour
 
     private IEnumerator Delay()
     {
-        float i = 1f;
+        float alpha = 1f;
         yield return new WaitForSeconds(0.5f);
         do
         {
-            i -= Time.deltaTime;
-            damageImage.color = new Color(1f,1f,1f,i);
+            alpha -= Time.deltaTime;
+            damageImage.color = new Color(1f,1f,1f,alpha);
 
             yield return null;
-        } while (i > 0);
+        } while (alpha > 0);
         damageEffectPlaying = false;
     }
 
@@ -297,11 +297,11 @@ public class PaintShapeManager : MonoBehaviour
 
         timeManager_TraceLine.ResetValue();
         int debugCount = 0;
-        foreach (PlayerStatus i in PlayerStatus)
+        foreach (PlayerStatus playerStatus in PlayerStatus)
         {
             debugCount++;
             Debug.Log("ステータスの数 : " + debugCount);
-            i.ResetValue();
+            playerStatus.ResetValue();
         }
         sliderManager.ResetSlider();
         variableScripts.ResetFlag();
@@ -500,9 +500,9 @@ public class PaintShapeManager : MonoBehaviour
     private void ResetGalleryStates()
     {
         GetPlayerCube();
-        foreach (PlayerStatus i in PlayerStatus)
+        foreach (PlayerStatus playerStatus in PlayerStatus)
         {
-            i.ResetValue();
+            playerStatus.ResetValue();
         }
         variableScripts.ResetFlag();
         timeManager_TraceLine.ResetValue();
