@@ -25,8 +25,7 @@ public class DestroyUnknownObjects : MonoBehaviour
 
     private void DestroyUnknowns()
     {
-        Scene scene = new Scene();
-        scene = SceneManager.GetSceneByBuildIndex(SceneManager.GetActiveScene().buildIndex);
+        Scene scene = SceneManager.GetSceneByBuildIndex(SceneManager.GetActiveScene().buildIndex);
         foreach (GameObject target in scene.GetRootGameObjects())
         {
             if (target.name == "New Game Object")
