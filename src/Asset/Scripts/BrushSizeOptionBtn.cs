@@ -6,7 +6,7 @@ public class BrushSizeOptionBtn : MonoBehaviour
 {
     private const int BTNNUM = 3;
 
-    private const float BrushSize_2P = 0.5f;
+    private const float BRUSHSIZE_S = 0.5f;
     private const float BRUSHSIZE_M = 0.75f;
     private const float BRUSHSIZE_L = 1f;
     private const float BRUSHSIZE_2L = 1.25f;
@@ -44,9 +44,9 @@ public class BrushSizeOptionBtn : MonoBehaviour
         }
         switch (VariableScripts.BrushSize_1P)
         {
-            case BrushSize_2P:
+            case BRUSHSIZE_S:
                 BtnImageChange(BrushSizeImage_S);
-                BtnImageChange(BrushSize_2P, isMaster);
+                BtnImageChange(BRUSHSIZE_S, isMaster);
                 break;
             case BRUSHSIZE_M:
                 BtnImageChange(BrushSizeImage_M);
@@ -70,9 +70,9 @@ public class BrushSizeOptionBtn : MonoBehaviour
         //BrushSize_2P
         switch (VariableScripts.BrushSize_2P)
         {
-            case BrushSize_2P:
+            case BRUSHSIZE_S:
                 BtnImageChange(BrushSizeImage_S);
-                BtnImageChange(BrushSize_2P, !isMaster);
+                BtnImageChange(BRUSHSIZE_S, !isMaster);
                 break;
             case BRUSHSIZE_M:
                 BtnImageChange(BrushSizeImage_M);
@@ -106,9 +106,9 @@ public class BrushSizeOptionBtn : MonoBehaviour
             color_S = new Color(VariableScripts.PlayerColor_2P_R, VariableScripts.PlayerColor_2P_G, VariableScripts.PlayerColor_2P_B);
             switch (VariableScripts.BrushSize_1P)
             {
-                case BrushSize_2P:
+                case BRUSHSIZE_S:
                     BtnImageChange(BrushSizeImage_S);
-                    BtnImageChange(BrushSize_2P, PhotonNetwork.isMasterClient);
+                    BtnImageChange(BRUSHSIZE_S, PhotonNetwork.isMasterClient);
                     break;
                 case BRUSHSIZE_M:
                     BtnImageChange(BrushSizeImage_M);
@@ -132,9 +132,9 @@ public class BrushSizeOptionBtn : MonoBehaviour
             //BrushSize_2P
             switch (VariableScripts.BrushSize_2P)
             {
-                case BrushSize_2P:
+                case BRUSHSIZE_S:
                     BtnImageChange(BrushSizeImage_S);
-                    BtnImageChange(BrushSize_2P, false);
+                    BtnImageChange(BRUSHSIZE_S, false);
                     break;
                 case BRUSHSIZE_M:
                     BtnImageChange(BrushSizeImage_M);
@@ -272,7 +272,7 @@ public class BrushSizeOptionBtn : MonoBehaviour
     {
         switch (brushSize)
         {
-            case BrushSize_2P:
+            case BRUSHSIZE_S:
                 if (isMasterClient)
                 {
                     btnImageList[0].color = color_F;
@@ -379,7 +379,7 @@ public class BrushSizeOptionBtn : MonoBehaviour
         {
             switch (VariableScripts.BrushSize_1P)
             {
-                case BrushSize_2P:
+                case BRUSHSIZE_S:
                     btnImageList[0].color = color_F;
                     btnImageList[1].color = offColor;
                     btnImageList[2].color = offColor;
@@ -429,7 +429,7 @@ public class BrushSizeOptionBtn : MonoBehaviour
 
             switch (VariableScripts.BrushSize_1P)
             {
-                case BrushSize_2P:
+                case BRUSHSIZE_S:
                     //Master
                     btnImageList[0].color = color_F;
                     btnImageList[1].color = offColor;
@@ -490,9 +490,9 @@ public class BrushSizeOptionBtn : MonoBehaviour
         color_S = new Color(VariableScripts.PlayerColor_2P_R, VariableScripts.PlayerColor_2P_G, VariableScripts.PlayerColor_2P_B);
         switch (VariableScripts.BrushSize_1P)
         {
-            case BrushSize_2P:
+            case BRUSHSIZE_S:
                 BtnImageChange(BrushSizeImage_S);
-                BtnImageChange(BrushSize_2P, PhotonNetwork.isMasterClient);
+                BtnImageChange(BRUSHSIZE_S, PhotonNetwork.isMasterClient);
                 break;
             case BRUSHSIZE_M:
                 BtnImageChange(BrushSizeImage_M);
@@ -516,9 +516,9 @@ public class BrushSizeOptionBtn : MonoBehaviour
         //BrushSize_2P
         switch (VariableScripts.BrushSize_2P)
         {
-            case BrushSize_2P:
+            case BRUSHSIZE_S:
                 BtnImageChange(BrushSizeImage_S);
-                BtnImageChange(BrushSize_2P, false);
+                BtnImageChange(BRUSHSIZE_S, false);
                 break;
             case BRUSHSIZE_M:
                 BtnImageChange(BrushSizeImage_M);
