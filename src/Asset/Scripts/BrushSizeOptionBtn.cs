@@ -291,7 +291,7 @@ public class BrushSizeOptionBtn : MonoBehaviour
                     btnImageList[9].color = offColor;
                     break;
                 }
-            case 0.75f:
+            case BRUSHSIZE_M:
                 if (isMasterClient)
                 {
                     btnImageList[0].color = offColor;
@@ -310,7 +310,7 @@ public class BrushSizeOptionBtn : MonoBehaviour
                     btnImageList[9].color = offColor;
                     break;
                 }
-            case 1f:
+            case BRUSHSIZE_L:
                 if (isMasterClient)
                 {
                     btnImageList[0].color = offColor;
@@ -329,7 +329,7 @@ public class BrushSizeOptionBtn : MonoBehaviour
                     btnImageList[9].color = offColor;
                     break;
                 }
-            case 1.25f:
+            case BRUSHSIZE_2L:
                 if (isMasterClient)
                 {
                     btnImageList[0].color = offColor;
@@ -348,7 +348,7 @@ public class BrushSizeOptionBtn : MonoBehaviour
                     btnImageList[9].color = offColor;
                     break;
                 }
-            case 1.5f:
+            case BRUSHSIZE_3L:
                 if (isMasterClient)
                 {
                     btnImageList[0].color = offColor;
@@ -386,28 +386,28 @@ public class BrushSizeOptionBtn : MonoBehaviour
                     btnImageList[3].color = offColor;
                     btnImageList[4].color = offColor;
                     break;
-                case 0.75f:
+                case BRUSHSIZE_M:
                     btnImageList[0].color = offColor;
                     btnImageList[1].color = color_F;
                     btnImageList[2].color = offColor;
                     btnImageList[3].color = offColor;
                     btnImageList[4].color = offColor;
                     break;
-                case 1f:
+                case BRUSHSIZE_L:
                     btnImageList[0].color = offColor;
                     btnImageList[1].color = offColor;
                     btnImageList[2].color = color_F;
                     btnImageList[3].color = offColor;
                     btnImageList[4].color = offColor;
                     break;
-                case 1.25f:
+                case BRUSHSIZE_2L:
                     btnImageList[0].color = offColor;
                     btnImageList[1].color = offColor;
                     btnImageList[2].color = offColor;
                     btnImageList[3].color = color_F;
                     btnImageList[4].color = offColor;
                     break;
-                case 1.5f:
+                case BRUSHSIZE_3L:
                     btnImageList[0].color = offColor;
                     btnImageList[1].color = offColor;
                     btnImageList[2].color = offColor;
@@ -437,14 +437,14 @@ public class BrushSizeOptionBtn : MonoBehaviour
                     btnImageList[3].color = offColor;
                     btnImageList[4].color = offColor;
                     break;
-                case 0.75f:
+                case BRUSHSIZE_M:
                     //Master
                     btnImageList[0].color = offColor;
                     btnImageList[1].color = color_F;
                     btnImageList[2].color = offColor;
                     btnImageList[3].color = offColor;
                     btnImageList[4].color = offColor; break;
-                case 1f:
+                case BRUSHSIZE_L:
                     //Master
                     btnImageList[0].color = offColor;
                     btnImageList[1].color = offColor;
@@ -452,14 +452,14 @@ public class BrushSizeOptionBtn : MonoBehaviour
                     btnImageList[3].color = offColor;
                     btnImageList[4].color = offColor;
                     break;
-                case 1.25f:
+                case BRUSHSIZE_2L:
                     btnImageList[0].color = offColor;
                     btnImageList[1].color = offColor;
                     btnImageList[2].color = offColor;
                     btnImageList[3].color = color_F;
                     btnImageList[4].color = offColor;
                     break;
-                case 1.5f:
+                case BRUSHSIZE_3L:
                     btnImageList[0].color = offColor;
                     btnImageList[1].color = offColor;
                     btnImageList[2].color = offColor;
