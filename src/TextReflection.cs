@@ -53,6 +53,6 @@ public class TextReflection : MonoBehaviour
     
     private IEnumerator Delay ()
     {
-        yield return new WaitForSeconds(2.0f);
+        yield return new WaitForSeconds(DELAY);
     }
 }
