@@ -6,7 +6,7 @@ public class BrushSizeOptionBtn : MonoBehaviour
 {
     private const int BTNNUM = 3;
 
-    private const float BrushSize_2P = 0.5f;
+    private const float BRUSHSIZE_S = 0.5f;
     private const float BRUSHSIZE_M = 0.75f;
     private const float BRUSHSIZE_L = 1f;
     private const float BRUSHSIZE_2L = 1.25f;
@@ -44,9 +44,9 @@ public class BrushSizeOptionBtn : MonoBehaviour
         }
         switch (VariableScripts.BrushSize_1P)
         {
-            case BrushSize_2P:
+            case BRUSHSIZE_S:
                 BtnImageChange(BrushSizeImage_S);
-                BtnImageChange(BrushSize_2P, isMaster);
+                BtnImageChange(BRUSHSIZE_S, isMaster);
                 break;
             case BRUSHSIZE_M:
                 BtnImageChange(BrushSizeImage_M);
@@ -70,9 +70,9 @@ public class BrushSizeOptionBtn : MonoBehaviour
         //BrushSize_2P
         switch (VariableScripts.BrushSize_2P)
         {
-            case BrushSize_2P:
+            case BRUSHSIZE_S:
                 BtnImageChange(BrushSizeImage_S);
-                BtnImageChange(BrushSize_2P, !isMaster);
+                BtnImageChange(BRUSHSIZE_S, !isMaster);
                 break;
             case BRUSHSIZE_M:
                 BtnImageChange(BrushSizeImage_M);
@@ -106,9 +106,9 @@ public class BrushSizeOptionBtn : MonoBehaviour
             color_S = new Color(VariableScripts.PlayerColor_2P_R, VariableScripts.PlayerColor_2P_G, VariableScripts.PlayerColor_2P_B);
             switch (VariableScripts.BrushSize_1P)
             {
-                case BrushSize_2P:
+                case BRUSHSIZE_S:
                     BtnImageChange(BrushSizeImage_S);
-                    BtnImageChange(BrushSize_2P, PhotonNetwork.isMasterClient);
+                    BtnImageChange(BRUSHSIZE_S, PhotonNetwork.isMasterClient);
                     break;
                 case BRUSHSIZE_M:
                     BtnImageChange(BrushSizeImage_M);
@@ -132,9 +132,9 @@ public class BrushSizeOptionBtn : MonoBehaviour
             //BrushSize_2P
             switch (VariableScripts.BrushSize_2P)
             {
-                case BrushSize_2P:
+                case BRUSHSIZE_S:
                     BtnImageChange(BrushSizeImage_S);
-                    BtnImageChange(BrushSize_2P, false);
+                    BtnImageChange(BRUSHSIZE_S, false);
                     break;
                 case BRUSHSIZE_M:
                     BtnImageChange(BrushSizeImage_M);
@@ -272,7 +272,7 @@ public class BrushSizeOptionBtn : MonoBehaviour
     {
         switch (brushSize)
         {
-            case BrushSize_2P:
+            case BRUSHSIZE_S:
                 if (isMasterClient)
                 {
                     btnImageList[0].color = color_F;
@@ -291,7 +291,7 @@ public class BrushSizeOptionBtn : MonoBehaviour
                     btnImageList[9].color = offColor;
                     break;
                 }
-            case 0.75f:
+            case BRUSHSIZE_M:
                 if (isMasterClient)
                 {
                     btnImageList[0].color = offColor;
@@ -310,7 +310,7 @@ public class BrushSizeOptionBtn : MonoBehaviour
                     btnImageList[9].color = offColor;
                     break;
                 }
-            case 1f:
+            case BRUSHSIZE_L:
                 if (isMasterClient)
                 {
                     btnImageList[0].color = offColor;
@@ -329,7 +329,7 @@ public class BrushSizeOptionBtn : MonoBehaviour
                     btnImageList[9].color = offColor;
                     break;
                 }
-            case 1.25f:
+            case BRUSHSIZE_2L:
                 if (isMasterClient)
                 {
                     btnImageList[0].color = offColor;
@@ -348,7 +348,7 @@ public class BrushSizeOptionBtn : MonoBehaviour
                     btnImageList[9].color = offColor;
                     break;
                 }
-            case 1.5f:
+            case BRUSHSIZE_3L:
                 if (isMasterClient)
                 {
                     btnImageList[0].color = offColor;
@@ -379,35 +379,35 @@ public class BrushSizeOptionBtn : MonoBehaviour
         {
             switch (VariableScripts.BrushSize_1P)
             {
-                case BrushSize_2P:
+                case BRUSHSIZE_S:
                     btnImageList[0].color = color_F;
                     btnImageList[1].color = offColor;
                     btnImageList[2].color = offColor;
                     btnImageList[3].color = offColor;
                     btnImageList[4].color = offColor;
                     break;
-                case 0.75f:
+                case BRUSHSIZE_M:
                     btnImageList[0].color = offColor;
                     btnImageList[1].color = color_F;
                     btnImageList[2].color = offColor;
                     btnImageList[3].color = offColor;
                     btnImageList[4].color = offColor;
                     break;
-                case 1f:
+                case BRUSHSIZE_L:
                     btnImageList[0].color = offColor;
                     btnImageList[1].color = offColor;
                     btnImageList[2].color = color_F;
                     btnImageList[3].color = offColor;
                     btnImageList[4].color = offColor;
                     break;
-                case 1.25f:
+                case BRUSHSIZE_2L:
                     btnImageList[0].color = offColor;
                     btnImageList[1].color = offColor;
                     btnImageList[2].color = offColor;
                     btnImageList[3].color = color_F;
                     btnImageList[4].color = offColor;
                     break;
-                case 1.5f:
+                case BRUSHSIZE_3L:
                     btnImageList[0].color = offColor;
                     btnImageList[1].color = offColor;
                     btnImageList[2].color = offColor;
@@ -429,7 +429,7 @@ public class BrushSizeOptionBtn : MonoBehaviour
 
             switch (VariableScripts.BrushSize_1P)
             {
-                case BrushSize_2P:
+                case BRUSHSIZE_S:
                     //Master
                     btnImageList[0].color = color_F;
                     btnImageList[1].color = offColor;
@@ -437,14 +437,14 @@ public class BrushSizeOptionBtn : MonoBehaviour
                     btnImageList[3].color = offColor;
                     btnImageList[4].color = offColor;
                     break;
-                case 0.75f:
+                case BRUSHSIZE_M:
                     //Master
                     btnImageList[0].color = offColor;
                     btnImageList[1].color = color_F;
                     btnImageList[2].color = offColor;
                     btnImageList[3].color = offColor;
                     btnImageList[4].color = offColor; break;
-                case 1f:
+                case BRUSHSIZE_L:
                     //Master
                     btnImageList[0].color = offColor;
                     btnImageList[1].color = offColor;
@@ -452,14 +452,14 @@ public class BrushSizeOptionBtn : MonoBehaviour
                     btnImageList[3].color = offColor;
                     btnImageList[4].color = offColor;
                     break;
-                case 1.25f:
+                case BRUSHSIZE_2L:
                     btnImageList[0].color = offColor;
                     btnImageList[1].color = offColor;
                     btnImageList[2].color = offColor;
                     btnImageList[3].color = color_F;
                     btnImageList[4].color = offColor;
                     break;
-                case 1.5f:
+                case BRUSHSIZE_3L:
                     btnImageList[0].color = offColor;
                     btnImageList[1].color = offColor;
                     btnImageList[2].color = offColor;
@@ -490,9 +490,9 @@ public class BrushSizeOptionBtn : MonoBehaviour
         color_S = new Color(VariableScripts.PlayerColor_2P_R, VariableScripts.PlayerColor_2P_G, VariableScripts.PlayerColor_2P_B);
         switch (VariableScripts.BrushSize_1P)
         {
-            case BrushSize_2P:
+            case BRUSHSIZE_S:
                 BtnImageChange(BrushSizeImage_S);
-                BtnImageChange(BrushSize_2P, PhotonNetwork.isMasterClient);
+                BtnImageChange(BRUSHSIZE_S, PhotonNetwork.isMasterClient);
                 break;
             case BRUSHSIZE_M:
                 BtnImageChange(BrushSizeImage_M);
@@ -516,9 +516,9 @@ public class BrushSizeOptionBtn : MonoBehaviour
         //BrushSize_2P
         switch (VariableScripts.BrushSize_2P)
         {
-            case BrushSize_2P:
+            case BRUSHSIZE_S:
                 BtnImageChange(BrushSizeImage_S);
-                BtnImageChange(BrushSize_2P, false);
+                BtnImageChange(BRUSHSIZE_S, false);
                 break;
             case BRUSHSIZE_M:
                 BtnImageChange(BrushSizeImage_M);
