@@ -216,8 +216,8 @@ public class VoiceChatBtn : MonoBehaviour {
                 voiceChat2P_bool = !VCInfo_2P.SendVoiceEnabled_Second();
                 voiceChatObject_2P.GetComponent<VoiceChatInfomation>().ChangeEnabled_Second(voiceChat2P_bool);
                 if(voiceChatObject_1P != null) {
-                    VoiceChatInfomation voiceChatManager = voiceChatObject_1P.GetComponent<VoiceChatInfomation>();
-                    voiceChat1P_bool = voiceChatManager.SendVoiceEnabled_First();
+                    VoiceChatInfomation voiceChatInfomation_1P = voiceChatObject_1P.GetComponent<VoiceChatInfomation>();
+                    voiceChat1P_bool = voiceChatInfomation_1P.SendVoiceEnabled_First();
                 }
                 break;
                 }
