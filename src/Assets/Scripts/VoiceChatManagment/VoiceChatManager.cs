@@ -103,8 +103,7 @@ public class VoiceChatManager : MonoBehaviour {
 
         PlayerStatus = new List<PlayerStatus>();
         
-        var thisScene = new UnityEngine.SceneManagement.Scene();
-        thisScene = UnityEngine.SceneManagement.SceneManager.GetSceneByBuildIndex(SceneManager.GetActiveScene().buildIndex);
+        var thisScene = UnityEngine.SceneManagement.SceneManager.GetSceneByBuildIndex(SceneManager.GetActiveScene().buildIndex);
 
         GameObject[] GameObject = thisScene.GetRootGameObjects();
         foreach(GameObject GameObject_get in GameObject) {
