@@ -105,8 +105,8 @@ public class VoiceChatManager : MonoBehaviour {
         
         var thisScene = UnityEngine.SceneManagement.SceneManager.GetSceneByBuildIndex(SceneManager.GetActiveScene().buildIndex);
 
-        GameObject[] GameObject = thisScene.GetRootGameObjects();
-        foreach(GameObject GameObject_get in GameObject) {
+        GameObject[] rootGameObjects = thisScene.GetRootGameObjects();
+        foreach(GameObject GameObject_get in rootGameObjects) {
             if(GameObject_get.name == "PlayerCube(Clone)") {
                 PlayerStatus.Add(GameObject_get.GetComponent<PlayerStatus>());
                 if(GameObject_get.GetComponent<PhotonView>().isMine) {
