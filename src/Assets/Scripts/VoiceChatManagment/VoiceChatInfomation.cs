@@ -60,7 +60,7 @@ public class VoiceChatInfomation : Photon.MonoBehaviour {
         if(PhotonNetwork.isMasterClient) {
             if(!m_photonView.isMine && voiceObjectCreated_Second) {
                 if(voiceEnabled_Second) {
-                    thisAudioSource.volume = 1.0f;
+                    thisAudioSource.volume = VOLUME_MAX;
                     gameSoundManager.VolumeChange(VOLUME_MIN);
                 } else {
                     thisAudioSource.volume = VOLUME_MUTE;
@@ -70,7 +70,7 @@ public class VoiceChatInfomation : Photon.MonoBehaviour {
         } else {
             if(!m_photonView.isMine && voiceObjectCreated_First) {
                 if(voiceEnabled_First) {
-                    thisAudioSource.volume = 1.0f;
+                    thisAudioSource.volume = VOLUME_MAX;
                     gameSoundManager.VolumeChange(VOLUME_MIN);
                 } else {
                     thisAudioSource.volume = VOLUME_MUTE;
@@ -89,7 +89,7 @@ public class VoiceChatInfomation : Photon.MonoBehaviour {
             voiceEnabled_First = voiceEnabled_Second;
             voiceEnabled_Second = false;
             voiceObjectCreated_Second = false;
-            BGM.volume = 1f;
+            BGM.volume = VOLUME_MAX;
             thisCliantMaster = true;
         }
     }
