@@ -60,9 +60,9 @@ public class exe_awake : MonoBehaviour
         {
             UnityEngine.Debug.Log("args.Data: " + args.Data);
 
-            s = args.Data.Trim();
+            receivedData = args.Data.Trim();
 
-            switch (s)
+            switch (receivedData)
             {
                 case MOUSE_ON:
                     UnityEngine.Debug.Log("Yes!");
@@ -133,5 +133,5 @@ public class exe_awake : MonoBehaviour
     const string MOUSE_ON = "0";
     const string MOUSE_OFF = "1";
 
-    private string s;
+    private string receivedData;
 }
