@@ -1037,63 +1037,63 @@ public class TitleManager : Photon.MonoBehaviour
             switch (s)
             {
                 case "Room01":
-                    var temp1 = 0;
-                    roomBtnPlayerNameFirstText[temp1].text = temp_firstPlayer_roomAllName[s];
-                    roomBtnPlayerNameSecondText[temp1].text = temp_secondPlayer_roomAllName[s];
+                    var room01_index = 0;
+                    roomBtnPlayerNameFirstText[room01_index].text = temp_firstPlayer_roomAllName[s];
+                    roomBtnPlayerNameSecondText[room01_index].text = temp_secondPlayer_roomAllName[s];
                     UnityEngine.Debug.Log("roomUpdate\n1P : " + temp_firstPlayer_roomAllName[s] + "\n2P : " + temp_secondPlayer_roomAllName[s]);
 
-                    for (int j = 0; j < modeImages_list[temp1].Length; j++)
+                    for (int j = 0; j < modeImages_list[room01_index].Length; j++)
                     {
                         if (temp_modeSelect_roomAllName[s] == j + 1)
                         {
-                            modeImages_list[temp1][j].color = Color.white;
-                            modeImages_list[temp1][j].rectTransform.sizeDelta = new Vector2(SELECT_SIZE, SELECT_SIZE);
+                            modeImages_list[room01_index][j].color = Color.white;
+                            modeImages_list[room01_index][j].rectTransform.sizeDelta = new Vector2(SELECT_SIZE, SELECT_SIZE);
                         }
                         else
                         {
-                            modeImages_list[temp1][j].color = Color.gray;
-                            modeImages_list[temp1][j].rectTransform.sizeDelta = new Vector2(NON_SELECT_SIZE, NON_SELECT_SIZE);
+                            modeImages_list[room01_index][j].color = Color.gray;
+                            modeImages_list[room01_index][j].rectTransform.sizeDelta = new Vector2(NON_SELECT_SIZE, NON_SELECT_SIZE);
                         }
                     }
-                    if (roomBtnPlayerNameFirstText[temp1].text != "")
+                    if (roomBtnPlayerNameFirstText[room01_index].text != "")
                     {
-                        roomBtn[temp1].interactable = true;
-                        roomBtnImages[temp1].color = WAITCOLOR;
-                        roomFlag[temp1] = 1;
+                        roomBtn[room01_index].interactable = true;
+                        roomBtnImages[room01_index].color = WAITCOLOR;
+                        roomFlag[room01_index] = 1;
 
                         UnityEngine.Debug.Log("1Pがいます");
                     }
-                    if (roomBtnPlayerNameSecondText[temp1].text != "")
+                    if (roomBtnPlayerNameSecondText[room01_index].text != "")
                     {
-                        roomBtnImages[temp1].color = PLAYERMAXCOLOR;
-                        roomFlag[temp1] = 2;
+                        roomBtnImages[room01_index].color = PLAYERMAXCOLOR;
+                        roomFlag[room01_index] = 2;
                         UnityEngine.Debug.Log("2Pもいます");
                     }
 
 
                     if (temp_roomAllName[s] == 0)
                     {
-                        roomBtn[temp1].interactable = true;
-                        roomBtnPlayerNameFirstText[temp1].text = "";
-                        roomBtnPlayerNameSecondText[temp1].text = "";
-                        roomBtnMode[temp1].text = COLORCODE_BLACK;
-                        modeImages_list[temp1][0].color = Color.gray;
-                        modeImages_list[temp1][1].color = Color.gray;
-                        modeImages_list[temp1][2].color = Color.gray;
+                        roomBtn[room01_index].interactable = true;
+                        roomBtnPlayerNameFirstText[room01_index].text = "";
+                        roomBtnPlayerNameSecondText[room01_index].text = "";
+                        roomBtnMode[room01_index].text = COLORCODE_BLACK;
+                        modeImages_list[room01_index][0].color = Color.gray;
+                        modeImages_list[room01_index][1].color = Color.gray;
+                        modeImages_list[room01_index][2].color = Color.gray;
                         UnityEngine.Debug.Log("誰もいません。");
                     }
 
                     if (temp_roomAllName[s] <= 19)
-                        roomBtn[temp1].interactable = true;
+                        roomBtn[room01_index].interactable = true;
                     else if (temp_roomAllName[s] == MAXPLAYERS)
                     {
-                        roomBtnImages[temp1].color = ROOMMAXCOLOR;
-                        roomBtn[temp1].interactable = false;
+                        roomBtnImages[room01_index].color = ROOMMAXCOLOR;
+                        roomBtn[room01_index].interactable = false;
                     }
 
                     for (int i = 0; i < temp_roomBtn.Count; i++)
                     {
-                        if (temp_roomBtn[i] == roomBtn[temp1])
+                        if (temp_roomBtn[i] == roomBtn[room01_index])
                         {
                             temp_roomBtn.RemoveAt(i);
                             temp_roomBtnImages.RemoveAt(i);
@@ -1108,56 +1108,56 @@ public class TitleManager : Photon.MonoBehaviour
                     break;
                 case "Room02":
 
-                    var temp2 = 1;
-                    roomBtnPlayerNameFirstText[temp2].text = temp_firstPlayer_roomAllName[s];
-                    roomBtnPlayerNameSecondText[temp2].text = temp_secondPlayer_roomAllName[s];
+                    var room02_index = 1;
+                    roomBtnPlayerNameFirstText[room02_index].text = temp_firstPlayer_roomAllName[s];
+                    roomBtnPlayerNameSecondText[room02_index].text = temp_secondPlayer_roomAllName[s];
 
-                    for (int j = 0; j < modeImages_list[temp2].Length; j++)
+                    for (int j = 0; j < modeImages_list[room02_index].Length; j++)
                     {
                         if (temp_modeSelect_roomAllName[s] == j + 1)
                         {
-                            modeImages_list[temp2][j].color = Color.white;
-                            modeImages_list[temp2][j].rectTransform.sizeDelta = new Vector2(SELECT_SIZE, SELECT_SIZE);
+                            modeImages_list[room02_index][j].color = Color.white;
+                            modeImages_list[room02_index][j].rectTransform.sizeDelta = new Vector2(SELECT_SIZE, SELECT_SIZE);
                         }
                         else
                         {
-                            modeImages_list[temp2][j].color = Color.gray;
-                            modeImages_list[temp2][j].rectTransform.sizeDelta = new Vector2(NON_SELECT_SIZE, NON_SELECT_SIZE);
+                            modeImages_list[room02_index][j].color = Color.gray;
+                            modeImages_list[room02_index][j].rectTransform.sizeDelta = new Vector2(NON_SELECT_SIZE, NON_SELECT_SIZE);
                         }
                     }
 
-                    if (roomBtnPlayerNameFirstText[temp2].text != "")
+                    if (roomBtnPlayerNameFirstText[room02_index].text != "")
                     {
-                        roomBtn[temp2].interactable = true;
-                        roomBtnImages[temp2].color = WAITCOLOR;
-                        roomFlag[temp2] = 1;
+                        roomBtn[room02_index].interactable = true;
+                        roomBtnImages[room02_index].color = WAITCOLOR;
+                        roomFlag[room02_index] = 1;
                     }
-                    if (roomBtnPlayerNameSecondText[temp2].text != "")
+                    if (roomBtnPlayerNameSecondText[room02_index].text != "")
                     {
-                        roomBtnImages[temp2].color = PLAYERMAXCOLOR;
-                        roomFlag[temp2] = 2;
+                        roomBtnImages[room02_index].color = PLAYERMAXCOLOR;
+                        roomFlag[room02_index] = 2;
                     }
 
                     if (temp_roomAllName[s] == 0)
                     {
-                        roomBtn[temp2].interactable = true;
-                        roomBtnPlayerNameFirstText[temp2].text = "";
-                        roomBtnPlayerNameSecondText[temp2].text = "";
-                        roomBtnMode[temp2].text = COLORCODE_BLACK;
-                        modeImages_list[temp2][0].color = Color.gray;
-                        modeImages_list[temp2][1].color = Color.gray;
-                        modeImages_list[temp2][2].color = Color.gray;
+                        roomBtn[room02_index].interactable = true;
+                        roomBtnPlayerNameFirstText[room02_index].text = "";
+                        roomBtnPlayerNameSecondText[room02_index].text = "";
+                        roomBtnMode[room02_index].text = COLORCODE_BLACK;
+                        modeImages_list[room02_index][0].color = Color.gray;
+                        modeImages_list[room02_index][1].color = Color.gray;
+                        modeImages_list[room02_index][2].color = Color.gray;
                     }
                     if (temp_roomAllName[s] <= 19)
-                        roomBtn[temp2].interactable = true;
+                        roomBtn[room02_index].interactable = true;
                     else if (temp_roomAllName[s] == MAXPLAYERS)
                     {
-                        roomBtnImages[temp2].color = ROOMMAXCOLOR;
-                        roomBtn[temp2].interactable = false;
+                        roomBtnImages[room02_index].color = ROOMMAXCOLOR;
+                        roomBtn[room02_index].interactable = false;
                     }
                     for (int i = 0; i < temp_roomBtn.Count; i++)
                     {
-                        if (temp_roomBtn[i] == roomBtn[temp2])
+                        if (temp_roomBtn[i] == roomBtn[room02_index])
                         {
                             temp_roomBtn.RemoveAt(i);
                             temp_roomBtnImages.RemoveAt(i);
@@ -1172,57 +1172,57 @@ public class TitleManager : Photon.MonoBehaviour
                     break;
                 case "Room03":
 
-                    var temp3 = 2;
-                    roomBtnPlayerNameFirstText[temp3].text = temp_firstPlayer_roomAllName[s];
-                    roomBtnPlayerNameSecondText[temp3].text = temp_secondPlayer_roomAllName[s];
+                    var room03_index = 2;
+                    roomBtnPlayerNameFirstText[room03_index].text = temp_firstPlayer_roomAllName[s];
+                    roomBtnPlayerNameSecondText[room03_index].text = temp_secondPlayer_roomAllName[s];
 
 
-                    for (int j = 0; j < modeImages_list[temp3].Length; j++)
+                    for (int j = 0; j < modeImages_list[room03_index].Length; j++)
                     {
                         if (temp_modeSelect_roomAllName[s] == j + 1)
                         {
-                            modeImages_list[temp3][j].color = Color.white;
-                            modeImages_list[temp3][j].rectTransform.sizeDelta = new Vector2(SELECT_SIZE, SELECT_SIZE);
+                            modeImages_list[room03_index][j].color = Color.white;
+                            modeImages_list[room03_index][j].rectTransform.sizeDelta = new Vector2(SELECT_SIZE, SELECT_SIZE);
                         }
                         else
                         {
-                            modeImages_list[temp3][j].color = Color.gray;
-                            modeImages_list[temp3][j].rectTransform.sizeDelta = new Vector2(NON_SELECT_SIZE, NON_SELECT_SIZE);
+                            modeImages_list[room03_index][j].color = Color.gray;
+                            modeImages_list[room03_index][j].rectTransform.sizeDelta = new Vector2(NON_SELECT_SIZE, NON_SELECT_SIZE);
                         }
                     }
 
-                    if (roomBtnPlayerNameFirstText[temp3].text != "")
+                    if (roomBtnPlayerNameFirstText[room03_index].text != "")
                     {
-                        roomBtn[temp3].interactable = true;
-                        roomBtnImages[temp3].color = WAITCOLOR;
-                        roomFlag[temp3] = 1;
+                        roomBtn[room03_index].interactable = true;
+                        roomBtnImages[room03_index].color = WAITCOLOR;
+                        roomFlag[room03_index] = 1;
                     }
-                    if (roomBtnPlayerNameSecondText[temp3].text != "")
+                    if (roomBtnPlayerNameSecondText[room03_index].text != "")
                     {
-                        roomBtnImages[temp3].color = PLAYERMAXCOLOR;
-                        roomFlag[temp3] = 2;
+                        roomBtnImages[room03_index].color = PLAYERMAXCOLOR;
+                        roomFlag[room03_index] = 2;
                     }
 
                     if (temp_roomAllName[s] == 0)
                     {
-                        roomBtn[temp3].interactable = true;
-                        roomBtnPlayerNameFirstText[temp3].text = "";
-                        roomBtnPlayerNameSecondText[temp3].text = "";
-                        roomBtnMode[temp3].text = COLORCODE_BLACK;
-                        modeImages_list[temp3][0].color = Color.gray;
-                        modeImages_list[temp3][1].color = Color.gray;
-                        modeImages_list[temp3][2].color = Color.gray;
+                        roomBtn[room03_index].interactable = true;
+                        roomBtnPlayerNameFirstText[room03_index].text = "";
+                        roomBtnPlayerNameSecondText[room03_index].text = "";
+                        roomBtnMode[room03_index].text = COLORCODE_BLACK;
+                        modeImages_list[room03_index][0].color = Color.gray;
+                        modeImages_list[room03_index][1].color = Color.gray;
+                        modeImages_list[room03_index][2].color = Color.gray;
                     }
                     if (temp_roomAllName[s] <= 19)
-                        roomBtn[temp3].interactable = true;
+                        roomBtn[room03_index].interactable = true;
                     else if (temp_roomAllName[s] == MAXPLAYERS)
                     {
-                        roomBtnImages[temp3].color = ROOMMAXCOLOR;
-                        roomBtn[temp3].interactable = false;
+                        roomBtnImages[room03_index].color = ROOMMAXCOLOR;
+                        roomBtn[room03_index].interactable = false;
                     }
                     for (int i = 0; i < temp_roomBtn.Count; i++)
                     {
-                        if (temp_roomBtn[i] == roomBtn[temp3])
+                        if (temp_roomBtn[i] == roomBtn[room03_index])
                         {
                             temp_roomBtn.RemoveAt(i);
                             temp_roomBtnImages.RemoveAt(i);
@@ -1237,57 +1237,57 @@ public class TitleManager : Photon.MonoBehaviour
                     break;
                 case "Room04":
 
-                    var temp4 = 3;
-                    roomBtnPlayerNameFirstText[temp4].text = temp_firstPlayer_roomAllName[s];
-                    roomBtnPlayerNameSecondText[temp4].text = temp_secondPlayer_roomAllName[s];
+                    var room04_index = 3;
+                    roomBtnPlayerNameFirstText[room04_index].text = temp_firstPlayer_roomAllName[s];
+                    roomBtnPlayerNameSecondText[room04_index].text = temp_secondPlayer_roomAllName[s];
 
 
-                    for (int j = 0; j < modeImages_list[temp4].Length; j++)
+                    for (int j = 0; j < modeImages_list[room04_index].Length; j++)
                     {
                         if (temp_modeSelect_roomAllName[s] == j + 1)
                         {
-                            modeImages_list[temp4][j].color = Color.white;
-                            modeImages_list[temp4][j].rectTransform.sizeDelta = new Vector2(SELECT_SIZE, SELECT_SIZE);
+                            modeImages_list[room04_index][j].color = Color.white;
+                            modeImages_list[room04_index][j].rectTransform.sizeDelta = new Vector2(SELECT_SIZE, SELECT_SIZE);
                         }
                         else
                         {
-                            modeImages_list[temp4][j].color = Color.gray;
-                            modeImages_list[temp4][j].rectTransform.sizeDelta = new Vector2(NON_SELECT_SIZE, NON_SELECT_SIZE);
+                            modeImages_list[room04_index][j].color = Color.gray;
+                            modeImages_list[room04_index][j].rectTransform.sizeDelta = new Vector2(NON_SELECT_SIZE, NON_SELECT_SIZE);
                         }
                     }
 
-                    if (roomBtnPlayerNameFirstText[temp4].text != "")
+                    if (roomBtnPlayerNameFirstText[room04_index].text != "")
                     {
-                        roomBtn[temp4].interactable = true;
-                        roomBtnImages[temp4].color = WAITCOLOR;
-                        roomFlag[temp4] = 1;
+                        roomBtn[room04_index].interactable = true;
+                        roomBtnImages[room04_index].color = WAITCOLOR;
+                        roomFlag[room04_index] = 1;
                     }
-                    if (roomBtnPlayerNameSecondText[temp4].text != "")
+                    if (roomBtnPlayerNameSecondText[room04_index].text != "")
                     {
-                        roomBtnImages[temp4].color = PLAYERMAXCOLOR;
-                        roomFlag[temp4] = 2;
+                        roomBtnImages[room04_index].color = PLAYERMAXCOLOR;
+                        roomFlag[room04_index] = 2;
                     }
 
                     if (temp_roomAllName[s] == 0)
                     {
-                        roomBtn[temp4].interactable = true;
-                        roomBtnPlayerNameFirstText[temp4].text = "";
-                        roomBtnPlayerNameSecondText[temp4].text = "";
-                        roomBtnMode[temp4].text = COLORCODE_BLACK;
-                        modeImages_list[temp4][0].color = Color.gray;
-                        modeImages_list[temp4][1].color = Color.gray;
-                        modeImages_list[temp4][2].color = Color.gray;
+                        roomBtn[room04_index].interactable = true;
+                        roomBtnPlayerNameFirstText[room04_index].text = "";
+                        roomBtnPlayerNameSecondText[room04_index].text = "";
+                        roomBtnMode[room04_index].text = COLORCODE_BLACK;
+                        modeImages_list[room04_index][0].color = Color.gray;
+                        modeImages_list[room04_index][1].color = Color.gray;
+                        modeImages_list[room04_index][2].color = Color.gray;
                     }
                     if (temp_roomAllName[s] <= 19)
-                        roomBtn[temp4].interactable = true;
+                        roomBtn[room04_index].interactable = true;
                     else if (temp_roomAllName[s] == MAXPLAYERS)
                     {
-                        roomBtnImages[temp4].color = ROOMMAXCOLOR;
-                        roomBtn[temp4].interactable = false;
+                        roomBtnImages[room04_index].color = ROOMMAXCOLOR;
+                        roomBtn[room04_index].interactable = false;
                     }
                     for (int i = 0; i < temp_roomBtn.Count; i++)
                     {
-                        if (temp_roomBtn[i] == roomBtn[temp4])
+                        if (temp_roomBtn[i] == roomBtn[room04_index])
                         {
                             temp_roomBtn.RemoveAt(i);
                             temp_roomBtnImages.RemoveAt(i);
@@ -1301,56 +1301,56 @@ public class TitleManager : Photon.MonoBehaviour
                     }
                     break;
                 case "Room05":
-                    var temp5 = 4;
-                    roomBtnPlayerNameFirstText[temp5].text = temp_firstPlayer_roomAllName[s];
-                    roomBtnPlayerNameSecondText[temp5].text = temp_secondPlayer_roomAllName[s];
+                    var room05_index = 4;
+                    roomBtnPlayerNameFirstText[room05_index].text = temp_firstPlayer_roomAllName[s];
+                    roomBtnPlayerNameSecondText[room05_index].text = temp_secondPlayer_roomAllName[s];
 
 
-                    for (int j = 0; j < modeImages_list[temp5].Length; j++)
+                    for (int j = 0; j < modeImages_list[room05_index].Length; j++)
                     {
                         if (temp_modeSelect_roomAllName[s] == j + 1)
                         {
-                            modeImages_list[temp5][j].color = Color.white;
-                            modeImages_list[temp5][j].rectTransform.sizeDelta = new Vector2(SELECT_SIZE, SELECT_SIZE);
+                            modeImages_list[room05_index][j].color = Color.white;
+                            modeImages_list[room05_index][j].rectTransform.sizeDelta = new Vector2(SELECT_SIZE, SELECT_SIZE);
                         }
                         else
                         {
-                            modeImages_list[temp5][j].color = Color.gray;
-                            modeImages_list[temp5][j].rectTransform.sizeDelta = new Vector2(NON_SELECT_SIZE, NON_SELECT_SIZE);
+                            modeImages_list[room05_index][j].color = Color.gray;
+                            modeImages_list[room05_index][j].rectTransform.sizeDelta = new Vector2(NON_SELECT_SIZE, NON_SELECT_SIZE);
                         }
                     }
 
-                    if (roomBtnPlayerNameFirstText[temp5].text != "")
+                    if (roomBtnPlayerNameFirstText[room05_index].text != "")
                     {
-                        roomBtn[temp5].interactable = true;
-                        roomBtnImages[temp5].color = WAITCOLOR;
-                        roomFlag[temp5] = 1;
+                        roomBtn[room05_index].interactable = true;
+                        roomBtnImages[room05_index].color = WAITCOLOR;
+                        roomFlag[room05_index] = 1;
                     }
-                    if (roomBtnPlayerNameSecondText[temp5].text != "")
+                    if (roomBtnPlayerNameSecondText[room05_index].text != "")
                     {
-                        roomBtnImages[temp5].color = PLAYERMAXCOLOR;
-                        roomFlag[temp5] = 2;
+                        roomBtnImages[room05_index].color = PLAYERMAXCOLOR;
+                        roomFlag[room05_index] = 2;
                     }
                     else if (temp_roomAllName[s] == 0)
                     {
-                        roomBtn[temp5].interactable = true;
-                        roomBtnPlayerNameFirstText[temp5].text = "";
-                        roomBtnPlayerNameSecondText[temp5].text = "";
-                        roomBtnMode[temp5].text = COLORCODE_BLACK;
-                        modeImages_list[temp5][0].color = Color.gray;
-                        modeImages_list[temp5][1].color = Color.gray;
-                        modeImages_list[temp5][2].color = Color.gray;
+                        roomBtn[room05_index].interactable = true;
+                        roomBtnPlayerNameFirstText[room05_index].text = "";
+                        roomBtnPlayerNameSecondText[room05_index].text = "";
+                        roomBtnMode[room05_index].text = COLORCODE_BLACK;
+                        modeImages_list[room05_index][0].color = Color.gray;
+                        modeImages_list[room05_index][1].color = Color.gray;
+                        modeImages_list[room05_index][2].color = Color.gray;
                     }
                     if (temp_roomAllName[s] <= 19)
-                        roomBtn[temp5].interactable = true;
+                        roomBtn[room05_index].interactable = true;
                     else if (temp_roomAllName[s] == MAXPLAYERS)
                     {
-                        roomBtnImages[temp5].color = ROOMMAXCOLOR;
-                        roomBtn[temp5].interactable = false;
+                        roomBtnImages[room05_index].color = ROOMMAXCOLOR;
+                        roomBtn[room05_index].interactable = false;
                     }
                     for (int i = 0; i < temp_roomBtn.Count; i++)
                     {
-                        if (temp_roomBtn[i] == roomBtn[temp5])
+                        if (temp_roomBtn[i] == roomBtn[room05_index])
                         {
                             temp_roomBtn.RemoveAt(i);
                             temp_roomBtnImages.RemoveAt(i);
@@ -1365,55 +1365,55 @@ public class TitleManager : Photon.MonoBehaviour
                     break;
                 case "Room06":
 
-                    var temp6 = 5;
-                    roomBtnPlayerNameFirstText[temp6].text = temp_firstPlayer_roomAllName[s];
-                    roomBtnPlayerNameSecondText[temp6].text = temp_secondPlayer_roomAllName[s];
+                    var room06_index = 5;
+                    roomBtnPlayerNameFirstText[room06_index].text = temp_firstPlayer_roomAllName[s];
+                    roomBtnPlayerNameSecondText[room06_index].text = temp_secondPlayer_roomAllName[s];
 
 
-                    for (int j = 0; j < modeImages_list[temp6].Length; j++)
+                    for (int j = 0; j < modeImages_list[room06_index].Length; j++)
                     {
                         if (temp_modeSelect_roomAllName[s] == j + 1)
                         {
-                            modeImages_list[temp6][j].color = Color.white;
-                            modeImages_list[temp6][j].rectTransform.sizeDelta = new Vector2(SELECT_SIZE, SELECT_SIZE);
+                            modeImages_list[room06_index][j].color = Color.white;
+                            modeImages_list[room06_index][j].rectTransform.sizeDelta = new Vector2(SELECT_SIZE, SELECT_SIZE);
                         }
                         else
                         {
-                            modeImages_list[temp6][j].color = Color.gray;
-                            modeImages_list[temp6][j].rectTransform.sizeDelta = new Vector2(NON_SELECT_SIZE, NON_SELECT_SIZE);
+                            modeImages_list[room06_index][j].color = Color.gray;
+                            modeImages_list[room06_index][j].rectTransform.sizeDelta = new Vector2(NON_SELECT_SIZE, NON_SELECT_SIZE);
                         }
                     }
 
-                    if (roomBtnPlayerNameFirstText[temp6].text != "")
+                    if (roomBtnPlayerNameFirstText[room06_index].text != "")
                     {
-                        roomBtn[temp6].interactable = true;
-                        roomBtnImages[temp6].color = WAITCOLOR;
-                        roomFlag[temp6] = 1;
+                        roomBtn[room06_index].interactable = true;
+                        roomBtnImages[room06_index].color = WAITCOLOR;
+                        roomFlag[room06_index] = 1;
                     }
-                    if (roomBtnPlayerNameSecondText[temp6].text != "")
+                    if (roomBtnPlayerNameSecondText[room06_index].text != "")
                     {
-                        roomBtnImages[temp6].color = PLAYERMAXCOLOR;
-                        roomFlag[temp6] = 2;
+                        roomBtnImages[room06_index].color = PLAYERMAXCOLOR;
+                        roomFlag[room06_index] = 2;
                     }
                     if (temp_roomAllName[s] == 0)
                     {
-                        roomBtnPlayerNameFirstText[temp6].text = "";
-                        roomBtnPlayerNameSecondText[temp6].text = "";
-                        roomBtnMode[temp6].text = COLORCODE_BLACK;
-                        modeImages_list[temp6][0].color = Color.gray;
-                        modeImages_list[temp6][1].color = Color.gray;
-                        modeImages_list[temp6][2].color = Color.gray;
+                        roomBtnPlayerNameFirstText[room06_index].text = "";
+                        roomBtnPlayerNameSecondText[room06_index].text = "";
+                        roomBtnMode[room06_index].text = COLORCODE_BLACK;
+                        modeImages_list[room06_index][0].color = Color.gray;
+                        modeImages_list[room06_index][1].color = Color.gray;
+                        modeImages_list[room06_index][2].color = Color.gray;
                     }
                     if (temp_roomAllName[s] <= 19)
-                        roomBtn[temp6].interactable = true;
+                        roomBtn[room06_index].interactable = true;
                     else if (temp_roomAllName[s] == MAXPLAYERS)
                     {
-                        roomBtnImages[temp6].color = ROOMMAXCOLOR;
-                        roomBtn[temp6].interactable = false;
+                        roomBtnImages[room06_index].color = ROOMMAXCOLOR;
+                        roomBtn[room06_index].interactable = false;
                     }
                     for (int i = 0; i < temp_roomBtn.Count; i++)
                     {
-                        if (temp_roomBtn[i] == roomBtn[temp6])
+                        if (temp_roomBtn[i] == roomBtn[room06_index])
                         {
                             temp_roomBtn.RemoveAt(i);
                             temp_roomBtnImages.RemoveAt(i);
