@@ -371,21 +371,21 @@ public class PaintShapeManager : MonoBehaviour
     public void PlayerName_Update()
     {
         Hashtable customProperties = PhotonNetwork.room.CustomProperties;
-        string roomName_1P = (string)customProperties[VariableScripts.KEY_PLAYERNAME_1P];
-        string roomName_2P = (string)customProperties[VariableScripts.KEY_PLAYERNAME_2P];
+        string playerName_1P = (string)customProperties[VariableScripts.KEY_PLAYERNAME_1P];
+        string playerName_2P = (string)customProperties[VariableScripts.KEY_PLAYERNAME_2P];
 
-        int displayName_1P = MAXDISPLAYNAME;
-        int displayName_2P = MAXDISPLAYNAME;
-        if (roomName_1P.Length < displayName_1P)
+        int displayLength_1P = MAXDISPLAYNAME;
+        int displayLength_2P = MAXDISPLAYNAME;
+        if (playerName_1P.Length < displayLength_1P)
         {
-            displayName_1P = roomName_1P.Length;
+            displayLength_1P = playerName_1P.Length;
         }
-        if (roomName_2P.Length < displayName_2P)
+        if (playerName_2P.Length < displayLength_2P)
         {
-            displayName_2P = roomName_2P.Length;
+            displayLength_2P = playerName_2P.Length;
         }
-        mineText_1P.text = "- " + roomName_1P.Substring(0, displayName_1P) + " -";
-        mineText_2P.text = "- " + roomName_2P.Substring(0, displayName_2P) + " -";
+        mineText_1P.text = "- " + playerName_1P.Substring(0, displayLength_1P) + " -";
+        mineText_2P.text = "- " + playerName_2P.Substring(0, displayLength_2P) + " -";
     }
 
     /// <summary>
